@@ -16,6 +16,8 @@ public class Clock : MonoBehaviour {
 
 	public bool isOnline;
 
+	public string timeServerURL = "http://timeserver.example/time.php";
+
 	// Use this for initialization
 	void Start () {
 		// Missing keys read as 0, so on a first run no fill time exists and the timeLeft step
@@ -36,7 +38,7 @@ public class Clock : MonoBehaviour {
 
 	void CheckGlobalTime()
 	{
-		string requestGETURL = "http://timeserver.example/time.php";
+		string requestGETURL = timeServerURL;
 		WWW getRequest = new WWW (requestGETURL);
 		StartCoroutine (WaitForRequest (getRequest));
 		lastCheck = Time.time;

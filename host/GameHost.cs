@@ -1,0 +1,86 @@
+// Reads the player's commands, one a line, and runs the frame loop between them.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public class GameHost
+{
+	readonly Action<string> output;
+	public bool Quit { get; private set; }
+
+	public GameHost(string prefsFile, Action<string> output)
+	{
+		this.output = output;
+		Engine.Reset();
+		Engine.log = output;
+		Engine.sceneBuilder = Build;
+		PlayerPrefs.path = prefsFile;
+	}
+
+	public void Start(string scene) { Engine.Load(scene); }
+
+	void Build(string scene)
+	{
+		output("scene " + scene);
+		switch (scene)
+		{
+			case "MainMenu": MainMenuScene.Build(); break;
+			default: throw new ArgumentException("no scene " + scene);
+		}
+	}
+
+	public void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
+	public void Wait(float seconds) { Frames((int)Math.Round(seconds * 60)); }
+
+	// Pointer down on the named object (or on empty screen) for one frame, up the next.
+	public void Tap(string name)
+	{
+		Input.pointerTarget = Find(name);
+		Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+		Input.pointerTarget = null;
+	}
+
+	public void Key(string name)
+	{
+		Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
+		Frames(1);
+	}
+
+	public static GameObject Find(string name)
+	{
+		var found = Engine.Objects.Where(g => g.name == name && g.activeInHierarchy).ToList();
+		return found.FirstOrDefault(g => g.GetComponent<Collider>() && g.GetComponent<Collider>().enabled) ?? found.FirstOrDefault();
+	}
+
+	public string[] Show()
+	{
+		return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g =>
+			g.GetComponentsInChildren<TextMesh>().Where(t => t.gameObject == g).Select(t => t.text)
+			.Concat(g.GetComponentsInChildren<GUIText>().Where(t => t.gameObject == g && t.enabled).Select(t => t.text))
+			.Where(t => !string.IsNullOrEmpty(t)).Select(t => g.name + ": " + t.Replace("\n", " / "))).ToArray();
+	}
+
+	public void Command(string line)
+	{
+		string[] p = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (p.Length == 0) return;
+		string arg = p.Length > 1 ? p[1].Trim() : "";
+		switch (p[0])
+		{
+			case "tap": Tap(arg); break;
+			case "key": Key(arg); break;
+			case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+			case "show": foreach (string s in Show()) output(s); break;
+			case "prefs":
+				foreach (string k in arg == "" ? PlayerPrefs.Keys : new[] { arg }) output(k + " = " + PlayerPrefs.Show(k));
+				break;
+			case "quit": Quit = true; break;
+			default: output("unknown command: " + p[0]); break;
+		}
+	}
+}
