@@ -1,5 +1,6 @@
 // Reads the player's commands, one a line, and runs the frame loop between them.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -26,7 +27,7 @@ public class GameHost
 		switch (scene)
 		{
 			case "MainMenu": MainMenuScene.Build(); break;
-			default: throw new ArgumentException("no scene " + scene);
+			default: output("(no builder for " + scene + " yet: an empty scene)"); break;
 		}
 	}
 
@@ -43,6 +44,41 @@ public class GameHost
 		Input.SetMouseButton(0, false);
 		Frames(1);
 		Input.pointerTarget = null;
+	}
+
+	static Vector3 Center { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); } }
+
+	// Pointer down (on the named object, or on empty screen), moved by dx, dy pixels over ten frames, then up.
+	public void Drag(float dx, float dy, string from = null)
+	{
+		Input.pointerTarget = from == null ? null : Find(from);
+		Input.mousePosition = Center;
+		Input.SetMouseButton(0, true);
+		for (int i = 1; i <= 10; i++)
+		{
+			Frames(1);
+			Input.mousePosition = Center + new Vector3(dx, dy, 0) * (i / 10f);
+		}
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+		Input.pointerTarget = null;
+	}
+
+	// Two fingers moving apart (d > 0) or together (d < 0) by d pixels over ten frames.
+	public void Pinch(float d)
+	{
+		Vector2 step = new Vector2(d / 20, 0);
+		for (int i = 1; i <= 10; i++)
+		{
+			Vector2 spread = new Vector2(100 + d * i / 20, 0);
+			Input.touches = new List<Touch> {
+				new Touch { position = (Vector2)Center - spread, deltaPosition = step * -1, phase = TouchPhase.Moved },
+				new Touch { position = (Vector2)Center + spread, deltaPosition = step, phase = TouchPhase.Moved, fingerId = 1 } };
+			Frames(1);
+		}
+		Input.touches.Clear();
+		Frames(1);
 	}
 
 	public void Key(string name)
@@ -79,6 +115,12 @@ public class GameHost
 			case "prefs":
 				foreach (string k in arg == "" ? PlayerPrefs.Keys : new[] { arg }) output(k + " = " + PlayerPrefs.Show(k));
 				break;
+			case "drag":
+				string[] d = arg.Split(' ');
+				Drag(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture), d.Length > 2 ? d[2] : null);
+				break;
+			case "pinch": Pinch(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+			case "friends": SPFacebook.friends = arg.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(); break;
 			case "quit": Quit = true; break;
 			default: output("unknown command: " + p[0]); break;
 		}

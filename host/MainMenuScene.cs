@@ -8,6 +8,17 @@ static class MainMenuScene
 {
 	public static void Build()
 	{
+		// Clock first: the menu's Start reads its energy.
+		Transform services = Obj("Services").transform;
+		Clock clock = Add<Clock>("Clock", services);
+		clock.waitTime = 600;
+		clock.timeServerURL = TimeServer.Start();
+		clock.clockDials = Row("Dial", clock.transform, 12, (n, p) => Add<SpriteRenderer>(n, p));
+		foreach (var t in new[] { typeof(FBMain), typeof(SocialMain), typeof(UnityAdsHolder), typeof(ChartboostHolder), typeof(AdMobMain), typeof(GP_Leaderboard) })
+			Obj(t.Name, services, t);
+		InAppPurchases iap = Add<InAppPurchases>("InAppPurchases", services);
+		iap.socialStatus = Text("SocialStatus", iap.transform);
+
 		GameObject root = Obj("MainMenu", null, typeof(MainMenu), typeof(MenuCamera), typeof(AchievementDisplay), typeof(AchievementsMainTracker), typeof(TimeKeeper));
 		var mm = root.GetComponent<MainMenu>();
 		var cam = root.GetComponent<MenuCamera>();
@@ -29,16 +40,6 @@ static class MainMenuScene
 		cam.thunderLight = Add<Light>("ThunderLight");
 		cam.thunderLight.intensity = 0;
 		cam.titleText = Obj("Title").Hidden().transform;
-
-		Transform services = Obj("Services").transform;
-		Clock clock = Add<Clock>("Clock", services);
-		clock.waitTime = 600;
-		clock.timeServerURL = TimeServer.Start();
-		clock.clockDials = Row("Dial", clock.transform, 12, (n, p) => Add<SpriteRenderer>(n, p));
-		foreach (var t in new[] { typeof(FBMain), typeof(SocialMain), typeof(UnityAdsHolder), typeof(ChartboostHolder), typeof(AdMobMain), typeof(GP_Leaderboard) })
-			Obj(t.Name, services, t);
-		InAppPurchases iap = Add<InAppPurchases>("InAppPurchases", services);
-		iap.socialStatus = Text("SocialStatus", iap.transform);
 
 		AudioSource sound = Add<AudioSource>("SoundFX"), music = Add<AudioSource>("Music");
 		sound.gameObject.AddComponent<AudioSourceCheck>().isSound = true;

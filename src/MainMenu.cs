@@ -1006,9 +1006,6 @@ public class MainMenu : MonoBehaviour {
 			}
 			else if(continueButtonText.text[0] + "" == "D")
 			{
-				// The pre-decrement energy count is saved here; the decrement below is only in
-				// memory.
-				PlayerPrefs.SetInt("EnergyCount", m_Clock.energyCount);
 				currentEnergy.text = m_Clock.energyCount.ToString();
 				continueButton.gameObject.SetActive(false);
 				// The first tap after a level only caches an ad and re-enables the button after
@@ -1022,6 +1019,7 @@ public class MainMenu : MonoBehaviour {
 				else
 				{
 					m_Clock.energyCount -= 1;
+					PlayerPrefs.SetInt("EnergyCount", m_Clock.energyCount);
 					Application.LoadLevel(selectedLevel);
 				}
 			}
@@ -2008,9 +2006,8 @@ public class MainMenu : MonoBehaviour {
 				if(buttonName[8] + "" == "0" || buttonName[8] + "" == "1")
 				{
 					Debug.Log ("SoundLevel");
-					// Parses the two digits at positions 8 and 9; "SoundBar03" gives level 3. The
-					// local variable hides the field, so the toggle state is not updated.
-					int soundLevel = int.Parse(buttonName[8] + "" + buttonName[9] + "");
+					// Parses the two digits at positions 8 and 9; "SoundBar03" gives level 3.
+					soundLevel = int.Parse(buttonName[8] + "" + buttonName[9] + "");
 					Debug.Log (soundLevel);
 					SetSound(soundLevel);
 				}
@@ -2023,9 +2020,8 @@ public class MainMenu : MonoBehaviour {
 				if(buttonName[12] + "" == "0" || buttonName[12] + "" == "1")
 				{
 					Debug.Log ("MusicLevel");
-					// Parses the two digits at positions 12 and 13; "MusicLevelBar05" would give
-					// 5. The local variable hides the field.
-					int musicLevel = int.Parse(buttonName[12] + "" + buttonName[13] + "");
+					// Parses the two digits at positions 12 and 13; "Music_VolBar05" gives 5.
+					musicLevel = int.Parse(buttonName[12] + "" + buttonName[13] + "");
 					Debug.Log (musicLevel);
 					SetMusic(musicLevel);
 				}
@@ -2426,9 +2422,8 @@ public class MainMenu : MonoBehaviour {
 	{
 		Debug.Log ("Perks back");
 		float newVal = PlayerPrefs.GetFloat("TotalGold");
-		// perksGold is not set back to zero here, so every later call refunds the same amount
-		// again.
 		newVal += perksGold;
+		perksGold = 0f;
 		PlayerPrefs.SetFloat("TotalGold", newVal);
 		currentGold.text = newVal.ToString("f0");
 		

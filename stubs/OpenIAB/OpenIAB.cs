@@ -71,10 +71,11 @@ namespace OnePF
 		public static void queryInventory(string[] inAppSkus) { OpenIABEventManager.InventoryQueried(new Inventory(owned.Where(p => inAppSkus.Contains(p.Sku)).ToList())); }
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
-			if (!paying) { OpenIABEventManager.PurchaseFailed(-1005, "Payment not made"); return; }
+			// The store answers on a later frame, as the real one does.
+			if (!paying) { UnityEngine.Engine.Later(() => OpenIABEventManager.PurchaseFailed(-1005, "Payment not made")); return; }
 			var p = new Purchase(sku);
 			owned.Add(p);
-			OpenIABEventManager.Purchased(p);
+			UnityEngine.Engine.Later(() => OpenIABEventManager.Purchased(p));
 		}
 		public static void consumeProduct(Purchase purchase)
 		{

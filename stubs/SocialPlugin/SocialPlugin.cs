@@ -7,6 +7,17 @@ using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
+static class Raise
+{
+	// Handlers of scripts destroyed with their scene stay subscribed to the long-lived plugin: they are passed over.
+	static IEnumerable<Delegate> Live(Delegate handlers)
+	{
+		return handlers == null ? Enumerable.Empty<Delegate>() : handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o);
+	}
+	public static void To(Action handlers) { foreach (Action h in Live(handlers)) h(); }
+	public static void To<T>(Action<T> handlers, T result) { foreach (Action<T> h in Live(handlers)) h(result); }
+}
+
 public class SA_Singleton<T> where T : new()
 {
 	static T single;
@@ -59,22 +70,22 @@ public class SPFacebook
 	public event Action<FBAppRequestResult> OnAppRequestCompleteAction;
 
 	public bool IsLoggedIn { get; private set; }
-	public void Init() { OnInitCompleteAction?.Invoke(); }
+	public void Init() { Raise.To(OnInitCompleteAction); }
 	public void Login(string scopes)
 	{
 		IsLoggedIn = true;
-		OnAuthCompleteAction?.Invoke(new FBResult("{\"is_logged_in\":true}"));
+		Raise.To(OnAuthCompleteAction, new FBResult("{\"is_logged_in\":true}"));
 	}
 	public void SendInvite(string title, string message, string data, string[] to)
 	{
 		var sent = to ?? friends.ToArray();
 		string json = JsonSerializer.Serialize(new Dictionary<string, object> { { "request", "req" + sent.Length }, { "to", sent } });
-		OnAppRequestCompleteAction?.Invoke(new FBAppRequestResult(new FBResult(json)));
+		Raise.To(OnAppRequestCompleteAction, new FBAppRequestResult(new FBResult(json)));
 	}
 	public void PostImage(string caption, Texture2D image)
 	{
 		Debug.Log("Facebook post: " + caption);
-		OnPostingCompleteAction?.Invoke(new FBPostResult(image != null, "post" + ++posts));
+		Raise.To(OnPostingCompleteAction, new FBPostResult(image != null, "post" + ++posts));
 	}
 }
 
@@ -84,9 +95,9 @@ public class SPTwitter
 	public event Action<TWResult> OnAuthCompleteAction;
 	public event Action<TWResult> OnPostingCompleteAction;
 
-	public void Init(string consumer_key, string consumer_secret) { OnTwitterInitedAction?.Invoke(new TWResult(true)); }
-	public void AuthenticateUser() { OnAuthCompleteAction?.Invoke(new TWResult(true)); }
-	internal void Posted(bool ok) { OnPostingCompleteAction?.Invoke(new TWResult(ok)); }
+	public void Init(string consumer_key, string consumer_secret) { Raise.To(OnTwitterInitedAction, new TWResult(true)); }
+	public void AuthenticateUser() { Raise.To(OnAuthCompleteAction, new TWResult(true)); }
+	internal void Posted(bool ok) { Raise.To(OnPostingCompleteAction, new TWResult(ok)); }
 }
 
 public class SPInstagram
@@ -95,7 +106,7 @@ public class SPInstagram
 	public void Share(Texture2D image, string message)
 	{
 		Debug.Log("Instagram post: " + message);
-		OnPostingCompleteAction?.Invoke(image != null ? InstagramPostResult.Success : InstagramPostResult.UnknownError);
+		Raise.To(OnPostingCompleteAction, image != null ? InstagramPostResult.Success : InstagramPostResult.UnknownError);
 	}
 }
 
