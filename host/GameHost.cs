@@ -95,10 +95,9 @@ public class GameHost
 
 	public string[] Show()
 	{
-		return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g =>
-			g.GetComponentsInChildren<TextMesh>().Where(t => t.gameObject == g).Select(t => t.text)
-			.Concat(g.GetComponentsInChildren<GUIText>().Where(t => t.gameObject == g && t.enabled).Select(t => t.text))
-			.Where(t => !string.IsNullOrEmpty(t)).Select(t => g.name + ": " + t.Replace("\n", " / "))).ToArray();
+		return Engine.Objects.Where(g => g.activeInHierarchy)
+			.Select(g => new { g.name, text = g.GetComponent<TextMesh>() ? g.GetComponent<TextMesh>().text : g.GetComponent<GUIText>() ? g.GetComponent<GUIText>().text : null })
+			.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text.Replace("\n", " / ")).ToArray();
 	}
 
 	public void Command(string line)
