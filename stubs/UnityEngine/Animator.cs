@@ -26,10 +26,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0; }
-		public void SetInteger(string name, int value) { floats[name] = value; }
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
 		public void Play(string stateName) { SetState(stateName); }
 		public static int StringToHash(string name) { return name.GetHashCode(); }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Sprite sprite;
 	}
-	public class MeshRenderer : Renderer { }
 	public class TextMesh : Component
 	{
 		public string text = "";
@@ -47,13 +46,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
 		public int priority = 128;
-		public bool loop, mute;
-		public bool isPlaying { get { return playing && (loop || Time.realtimeSinceStartup < playedAt + (clip ? clip.length : 0)); } }
+		public bool isPlaying { get { return playing && (Time.realtimeSinceStartup < playedAt + (clip ? clip.length : 0)); } }
 		public void Play() { playing = true; playedAt = Time.realtimeSinceStartup; }
 		public void PlayDelayed(float delay) { playing = true; playedAt = Time.realtimeSinceStartup + delay; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
-		public void Stop() { playing = false; }
 	}
 
 	public class ParticleSystem : Component

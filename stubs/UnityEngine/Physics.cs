@@ -26,13 +26,6 @@ namespace UnityEngine
 		internal override Vector3 Size { get { return size; } }
 		internal override Vector3 Center { get { return center; } }
 	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Vector3 Size { get { return Vector3.one * radius * 2; } }
-		internal override Vector3 Center { get { return center; } }
-	}
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center;

@@ -24,7 +24,6 @@ namespace UnityEngine
 				position = pos; rotation = rot;
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
 
 		public Vector3 position
 		{
@@ -52,14 +51,10 @@ namespace UnityEngine
 		}
 
 		public void LookAt(Vector3 worldPosition) { if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void Translate(Vector3 v) { position += rotation * v; }
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 
 		public Transform root { get { return parentTrans == null ? this : parentTrans.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform Find(string n) { return children.Find(c => c.name == n); }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 	}
 }
