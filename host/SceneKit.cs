@@ -56,7 +56,7 @@ static class SceneKit
 	/// </summary>
 	public static void Wire()
 	{
-		var scripts = Engine.Objects.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).Distinct().ToList();
+		var scripts = Engine.Objects.Where(g => g.transform.parent == null).SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).ToList();
 		foreach (MonoBehaviour s in scripts)
 			foreach (FieldInfo f in s.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Inspected))
 			{
