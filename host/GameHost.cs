@@ -27,6 +27,7 @@ public class GameHost
 		switch (scene)
 		{
 			case "MainMenu": MainMenuScene.Build(); break;
+			case "Level1": case "Level2": case "Level3": LevelScene.Battle(scene); break;
 			default: output("(no builder for " + scene + " yet: an empty scene)"); break;
 		}
 	}
@@ -34,47 +35,87 @@ public class GameHost
 	public void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
 	public void Wait(float seconds) { Frames((int)Math.Round(seconds * 60)); }
 
-	// Pointer down on the named object (or on empty screen) for one frame, up the next.
-	public void Tap(string name)
+	static Vector2 Center { get { return new Vector2(Screen.width / 2f, Screen.height / 2f); } }
+	static Touch Finger(int id, Vector2 at, TouchPhase phase) { return new Touch { fingerId = id, position = at, phase = phase }; }
+
+	// One frame with these fingers down; the mouse follows finger 0, as Unity's does on a phone.
+	void Touches(GameObject under, params Touch[] fingers)
 	{
-		Input.pointerTarget = Find(name);
-		Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-		Input.SetMouseButton(0, true);
+		Input.pointerTarget = under;
+		Input.touches = fingers.ToList();
+		if (fingers.Length > 0) Input.mousePosition = fingers[0].position;
+		Input.SetMouseButton(0, fingers.Length > 0 && fingers[0].phase != TouchPhase.Ended);
 		Frames(1);
-		Input.SetMouseButton(0, false);
-		Frames(1);
-		Input.pointerTarget = null;
 	}
 
-	static Vector3 Center { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); } }
-
-	// Pointer down (on the named object, or on empty screen), moved by dx, dy pixels over ten frames, then up.
-	public void Drag(float dx, float dy, string from = null)
+	// One finger: down on the named object (or on empty screen), through the offsets from the screen's
+	// centre one frame each, then up; then a frame with no finger.
+	void Stroke(string from, params Vector2[] path)
 	{
-		Input.pointerTarget = from == null ? null : Find(from);
-		Input.mousePosition = Center;
-		Input.SetMouseButton(0, true);
-		for (int i = 1; i <= 10; i++)
-		{
-			Frames(1);
-			Input.mousePosition = Center + new Vector3(dx, dy, 0) * (i / 10f);
-		}
-		Frames(1);
-		Input.SetMouseButton(0, false);
-		Frames(1);
-		Input.pointerTarget = null;
+		GameObject under = from == null ? null : Find(from);
+		Touches(under, Finger(0, Center, TouchPhase.Began));
+		Vector2 at = Center;
+		foreach (Vector2 p in path) Touches(under, Finger(0, at = Center + p, TouchPhase.Moved));
+		Touches(under, Finger(0, at, TouchPhase.Ended));
+		Touches(null);
+	}
+
+	static Vector2[] Line(Vector2 from, Vector2 to, int frames)
+	{
+		return Enumerable.Range(1, frames).Select(i => from + (to - from) * (i / (float)frames)).ToArray();
+	}
+	static Vector2[] Hold(Vector2 at, int frames) { return Enumerable.Repeat(at, frames).ToArray(); }
+
+	public void Tap(string name) { Stroke(name); }
+
+	// Moved by dx, dy pixels over ten frames: the map drag, and a drag that begins on a game button.
+	public void Drag(float dx, float dy, string from = null) { Stroke(from, Line(new Vector2(), new Vector2(dx, dy), 10)); }
+
+	static readonly Dictionary<string, Vector2> Directions = new Dictionary<string, Vector2> {
+		{ "left", new Vector2(-400, 0) }, { "right", new Vector2(400, 0) }, { "up", new Vector2(0, 200) }, { "down", new Vector2(0, -200) } };
+
+	// A quick swipe, or a two-part one (updown, downup) that holds between and after its parts.
+	public void Swipe(string dir)
+	{
+		if (Directions.ContainsKey(dir)) { Stroke(null, Line(new Vector2(), Directions[dir], 5)); return; }
+		Vector2 a = Directions[dir.Substring(0, dir.Length / 2)], b = Directions[dir.Substring(dir.Length / 2)];
+		Stroke(null, Line(new Vector2(), a, 5).Concat(Hold(a, 40)).Concat(Line(a, b, 5)).Concat(Hold(b, 40)).ToArray());
+	}
+
+	// Finger 0 held on DefenseButton while finger 1 swipes, then lifts before it.
+	public void Defend(string dir)
+	{
+		GameObject button = Find("DefenseButton");
+		Touches(button, Finger(0, Center, TouchPhase.Began));
+		Touch hold = Finger(0, Center, TouchPhase.Stationary);
+		Touches(button, hold, Finger(1, Center, TouchPhase.Began));
+		foreach (Vector2 p in Line(new Vector2(), Directions[dir], 5)) Touches(button, hold, Finger(1, Center + p, TouchPhase.Moved));
+		Touches(button, hold, Finger(1, Center + Directions[dir], TouchPhase.Ended));
+		Touches(button, hold);
+		Touches(button, Finger(0, Center, TouchPhase.Ended));
+		Touches(null);
+	}
+
+	// One finger down on C1 and through C2..C8, a frame each.
+	public void Circle()
+	{
+		Touches(Find("C1"), Finger(0, Center, TouchPhase.Began));
+		for (int i = 2; i <= 8; i++) Touches(Find("C" + i), Finger(0, Center, TouchPhase.Moved));
+		Touches(null, Finger(0, Center, TouchPhase.Ended));
+		Touches(null);
 	}
 
 	// Two fingers moving apart (d > 0) or together (d < 0) by d pixels over ten frames.
 	public void Pinch(float d)
 	{
 		Vector2 step = new Vector2(d / 20, 0);
+		Input.SetMouseButton(0, false);
 		for (int i = 1; i <= 10; i++)
 		{
 			Vector2 spread = new Vector2(100 + d * i / 20, 0);
 			Input.touches = new List<Touch> {
-				new Touch { position = (Vector2)Center - spread, deltaPosition = step * -1, phase = TouchPhase.Moved },
-				new Touch { position = (Vector2)Center + spread, deltaPosition = step, phase = TouchPhase.Moved, fingerId = 1 } };
+				new Touch { position = Center - spread, deltaPosition = step * -1, phase = TouchPhase.Moved },
+				new Touch { position = Center + spread, deltaPosition = step, phase = TouchPhase.Moved, fingerId = 1 } };
 			Frames(1);
 		}
 		Input.touches.Clear();
@@ -118,6 +159,10 @@ public class GameHost
 				string[] d = arg.Split(' ');
 				Drag(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture), d.Length > 2 ? d[2] : null);
 				break;
+			case "swipe": Swipe(arg); break;
+			case "defend": Defend(arg); break;
+			case "circle": Circle(); break;
+			case "tilt": Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0); break;
 			case "pinch": Pinch(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 			case "friends": SPFacebook.friends = arg.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(); break;
 			case "quit": Quit = true; break;

@@ -10,7 +10,7 @@ static class SceneKit
 	public static GameObject Obj(string name, Transform parent = null, params Type[] components)
 	{
 		var g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent;
+		if (parent != null) { g.transform.parent = parent; g.transform.localPosition = Vector3.zero; g.transform.localRotation = Quaternion.identity; }
 		foreach (Type t in components) g.AddComponent(t);
 		return g;
 	}
@@ -52,15 +52,15 @@ static class SceneKit
 	/// <summary>
 	/// Every empty inspector reference of the scene's scripts: a project component gets the scene's
 	/// component of that type; an engine type gets a new child named after the field, carrying that
-	/// component and the built-in ones the code fetches from it.
+	/// component and the built-in ones the code fetches from it. Fields named in leaveEmpty stay as they are.
 	/// </summary>
-	public static void Wire()
+	public static void Wire(params string[] leaveEmpty)
 	{
 		var scripts = Engine.Objects.Where(g => g.transform.parent == null).SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).ToList();
 		foreach (MonoBehaviour s in scripts)
 			foreach (FieldInfo f in s.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Inspected))
 			{
-				if (f.GetValue(s) is UnityEngine.Object o && o) continue;
+				if (f.GetValue(s) is UnityEngine.Object o && o || leaveEmpty.Contains(f.Name)) continue;
 				Type t = f.FieldType;
 				if (!typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
 				if (t.Assembly != typeof(GameObject).Assembly)

@@ -20,6 +20,20 @@ public class HorseMovement : MonoBehaviour {
 	public GameStatus m_GameStatus;
 	public TutorialStatus m_TutorialStatus;
 
+	void Start () {
+		// The rider sits on the horse only when it has one; otherwise the horse stays out of the run.
+		if(m_PlayerMovement.hasHorse)
+		{
+			m_PlayerMovement.transform.parent = transform;
+			transform.position = m_PlayerMovement.transform.position - new Vector3(0, 0.8f, 0);
+			m_PlayerMovement.transform.localPosition = new Vector3(0, 1f, 0);
+		}
+		else
+		{
+			gameObject.SetActive(false);
+		}
+	}
+
 	void Update () {
 		if(isDead)
 		{

@@ -34,20 +34,16 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, stateTime / Length, Length); }
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
 
-		// Run by the engine once a frame, after Update.
+		// Run by the engine once a frame, after Update. A trigger that no transition takes this frame lapses.
 		internal void Advance(float dt)
 		{
 			stateTime += dt * speed;
-			foreach (Transition t in transitions)
-			{
-				if (t.from != null && t.from != state || t.to == state && t.from == null) continue;
-				if (triggers.Contains(t.param)) triggers.Remove(t.param);
-				else if (!bools.ContainsKey(t.param) || bools[t.param] != t.value) continue;
-				SetState(t.to);
-				return;
-			}
+			Transition taken = transitions.Find(t => (t.from == null ? t.to != state : t.from == state) &&
+				(triggers.Contains(t.param) || bools.ContainsKey(t.param) && bools[t.param] == t.value));
+			triggers.Clear();
 			string next;
-			if (stateTime >= Length && afterClip.TryGetValue(state, out next)) SetState(next);
+			if (taken != null) SetState(taken.to);
+			else if (stateTime >= Length && afterClip.TryGetValue(state, out next)) SetState(next);
 		}
 	}
 

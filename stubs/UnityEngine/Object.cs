@@ -30,7 +30,7 @@ namespace UnityEngine
 		{
 			if (!obj) return;
 			if (obj is GameObject go) go.DestroyTree();
-			else if (obj is Component c) { c.Disable(); c.gameObject.components.Remove(c); c.destroyed = true; }
+			else if (obj is Component c) { c.Disable(); c.gameObject.components.Remove(c); c.destroyed = true; Physics.all.Remove(c as Collider); }
 			else obj.destroyed = true;
 		}
 	}
@@ -54,13 +54,25 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get { return selfActive; } }
-		public bool activeInHierarchy { get { return selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		internal static int activations;
+		int activeStamp = -1;
+		bool activeCache;
+		/// <summary>Kept until any object is switched on or off or changes parent.</summary>
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (activeStamp != activations) { activeCache = selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); activeStamp = activations; }
+				return activeCache;
+			}
+		}
 
 		public void SetActive(bool value)
 		{
 			if (value == selfActive) return;
 			var before = Tree().Where(g => g.activeInHierarchy).ToList();
 			selfActive = value;
+			activations++;
 			foreach (var g in Tree())
 				if (before.Contains(g) != g.activeInHierarchy)
 					foreach (var b in g.components.OfType<Behaviour>().ToList())
@@ -78,9 +90,10 @@ namespace UnityEngine
 		{
 			foreach (var g in Tree().ToList())
 			{
-				foreach (var c in g.components.ToList()) { c.Disable(); c.destroyed = true; }
+				foreach (var c in g.components.ToList()) { c.Disable(); c.destroyed = true; Physics.all.Remove(c as Collider); }
 				g.destroyed = true;
 				Engine.objects.Remove(g);
+				activations++;
 			}
 			if (transform.parent != null) transform.parent.children.Remove(transform);
 		}
@@ -93,6 +106,7 @@ namespace UnityEngine
 			c.gameObject = this;
 			Serializer.Defaults(c);
 			components.Add(c);
+			if (c is Collider col) Physics.all.Add(col);
 			if (c is Behaviour b && !Engine.loading) b.Enable();
 			return c;
 		}

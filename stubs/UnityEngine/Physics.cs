@@ -13,11 +13,21 @@ namespace UnityEngine
 		internal bool Live { get { return on && !destroyed && gameObject.activeInHierarchy; } }
 		internal virtual Vector3 Size { get { return Vector3.one; } }
 		internal virtual Vector3 Center { get { return Vector3.zero; } }
+		int boundsStamp = -1;
+		Vector3 boundsSize, boundsCenter, boundsMin, boundsMax;
+		// Kept until the transform, one above it, or the collider's own size or centre changes.
 		internal void Bounds(out Vector3 min, out Vector3 max)
 		{
-			Vector3 s = transform.lossyScale, c = transform.TransformPoint(Center), z = Size;
-			Vector3 half = new Vector3(System.Math.Abs(z.x * s.x), System.Math.Abs(z.y * s.y), System.Math.Abs(z.z * s.z)) / 2;
-			min = c - half; max = c + half;
+			int stamp = transform.Stamp;
+			Vector3 z = Size, center = Center;
+			if (stamp != boundsStamp || z != boundsSize || center != boundsCenter)
+			{
+				Vector3 s = transform.lossyScale, c = transform.TransformPoint(center);
+				Vector3 half = new Vector3(System.Math.Abs(z.x * s.x), System.Math.Abs(z.y * s.y), System.Math.Abs(z.z * s.z)) / 2;
+				boundsMin = c - half; boundsMax = c + half;
+				boundsStamp = stamp; boundsSize = z; boundsCenter = center;
+			}
+			min = boundsMin; max = boundsMax;
 		}
 	}
 	public class BoxCollider : Collider
@@ -80,44 +90,48 @@ namespace UnityEngine
 			}).ToArray();
 		}
 
-		static IEnumerable<Collider> Live(int layerMask)
+		internal static readonly List<Collider> all = new List<Collider>();
+		static List<Collider> Live(int layerMask)
 		{
-			return Engine.objects.Where(g => (layerMask & 1 << g.layer) != 0).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
+			var live = new List<Collider>();
+			foreach (Collider c in all) if ((layerMask & 1 << c.gameObject.layer) != 0 && c.Live) live.Add(c);
+			return live;
 		}
 
 		static bool Slab(Ray ray, Vector3 min, Vector3 max, out float t)
 		{
-			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-			float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
+			Vector3 o = ray.origin, d = ray.direction;
 			float near = 0, far = float.MaxValue;
-			bool inside = true;
-			for (int i = 0; i < 3; i++)
-			{
-				if (o[i] < lo[i] || o[i] > hi[i]) inside = false;
-				if (System.Math.Abs(d[i]) < 1e-9f) { if (o[i] < lo[i] || o[i] > hi[i]) { t = 0; return false; } continue; }
-				float a = (lo[i] - o[i]) / d[i], b = (hi[i] - o[i]) / d[i];
-				if (a > b) { float s = a; a = b; b = s; }
-				near = System.Math.Max(near, a); far = System.Math.Min(far, b);
-				if (near > far) { t = 0; return false; }
-			}
-			t = near;
-			return !inside;
+			t = 0;
+			if (o.x >= min.x && o.x <= max.x && o.y >= min.y && o.y <= max.y && o.z >= min.z && o.z <= max.z) return false;
+			return Axis(o.x, d.x, min.x, max.x, ref near, ref far) && Axis(o.y, d.y, min.y, max.y, ref near, ref far) &&
+				Axis(o.z, d.z, min.z, max.z, ref near, ref far) && (t = near) == near;
+		}
+		static bool Axis(float o, float d, float lo, float hi, ref float near, ref float far)
+		{
+			if (System.Math.Abs(d) < 1e-9f) return o >= lo && o <= hi;
+			float a = (lo - o) / d, b = (hi - o) / d;
+			if (a > b) { float s = a; a = b; b = s; }
+			near = System.Math.Max(near, a); far = System.Math.Min(far, b);
+			return near <= far;
 		}
 
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		// After each fixed step: each pair that starts to overlap, one a trigger, calls OnTriggerEnter on both sides.
 		internal static void Triggers()
 		{
-			var all = Live(~0).ToList();
+			var live = Live(~0).ToList();
+			var min = new Vector3[live.Count];
+			var max = new Vector3[live.Count];
+			for (int i = 0; i < live.Count; i++) live[i].Bounds(out min[i], out max[i]);
 			var now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++)
+			for (int i = 0; i < live.Count; i++)
+				for (int j = 0; live[i].isTrigger && j < live.Count; j++)
 				{
-					Collider a = all[i], b = all[j];
-					if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject) continue;
-					Vector3 amin, amax, bmin, bmax;
-					a.Bounds(out amin, out amax); b.Bounds(out bmin, out bmax);
-					if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
+					Collider a = live[i], b = live[j];
+					// Each pair once: a trigger with every non-trigger, and two triggers in list order.
+					if (b.isTrigger && j <= i || a.gameObject == b.gameObject) continue;
+					if (min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y || min[i].z > max[j].z || min[j].z > max[i].z) continue;
 					now.Add((a, b));
 				}
 			var started = now.Where(p => !touching.Contains(p)).ToList();

@@ -8,20 +8,27 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTrans;
-		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
+		Vector3 pos, scale = Vector3.one;
+		Quaternion rot = Quaternion.identity;
+		static int changes;
+		int changed;
+		public Vector3 localPosition { get { return pos; } set { pos = value; changed = ++changes; } }
+		public Quaternion localRotation { get { return rot; } set { rot = value; changed = ++changes; } }
+		public Vector3 localScale { get { return scale; } set { scale = value; changed = ++changes; } }
+		/// <summary>Changes whenever this transform or one above it moves, turns, scales or changes parent.</summary>
+		internal int Stamp { get { int s = 0; for (Transform t = this; t != null; t = t.parentTrans) s = System.Math.Max(s, t.changed); return s; } }
 
 		public Transform parent
 		{
 			get { return parentTrans; }
 			set
 			{
-				Vector3 pos = position; Quaternion rot = rotation;
+				Vector3 p = position; Quaternion r = rotation;
 				if (parentTrans != null) parentTrans.children.Remove(this);
 				parentTrans = value;
 				if (value != null) value.children.Add(this);
-				position = pos; rotation = rot;
+				GameObject.activations++;
+				position = p; rotation = r;
 			}
 		}
 
