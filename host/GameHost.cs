@@ -78,8 +78,9 @@ public class GameHost
 	public void Swipe(string dir)
 	{
 		if (Directions.ContainsKey(dir)) { Stroke(null, Line(new Vector2(), Directions[dir], 5)); return; }
-		Vector2 a = Directions[dir.Substring(0, dir.Length / 2)], b = Directions[dir.Substring(dir.Length / 2)];
-		Stroke(null, Line(new Vector2(), a, 5).Concat(Hold(a, 40)).Concat(Line(a, b, 5)).Concat(Hold(b, 40)).ToArray());
+		string first = dir.StartsWith("up") ? "up" : "down";
+		Vector2 a = Directions[first], b = Directions[dir.Substring(first.Length)];
+		Stroke(null, Line(new Vector2(), a, 5).Concat(Hold(a, 25)).Concat(Line(a, b, 5)).Concat(Hold(b, 25)).ToArray());
 	}
 
 	// Finger 0 held on DefenseButton while finger 1 swipes, then lifts before it.

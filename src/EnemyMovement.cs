@@ -191,7 +191,7 @@ public class EnemyMovement : MonoBehaviour
             {
                 archerReverse = false;
             }
-            enemyAnimator.SetBool("archerReverse", true);
+            enemyAnimator.SetBool("archerReverse", archerReverse);
         }
         CheckAnimationTimes();
         // Enemies normally advance along -forward, facing the player. A retreating archer moves

@@ -332,6 +332,7 @@ public class RoninArmyMovement : MonoBehaviour
 	}
 	public void GetHit(){
 		
+		hitCount++;
 		// Hits only kill after half of endTime has passed since spawn.
 		if(levelTime > spawnTime + endTime/2){
 			isDead = true;

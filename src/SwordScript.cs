@@ -863,6 +863,7 @@ public class SwordScript : MonoBehaviour
 				case "heavy_smash":	m_GameStatus.heavySmash++;				break;
 				case "swing_right":	m_GameStatus.swingRight++;				break;
 				case "swing_left":	m_GameStatus.swingLeft++;				break;
+				case "uppercut":	m_GameStatus.uppercut++;				break;
 				case "spear_left":	m_GameStatus.spearLeft++;				break;
 				case "spear_right":	m_GameStatus.spearRight++;				break;
 				case "special":	m_GameStatus.special++;				break;
@@ -894,9 +895,9 @@ public class SwordScript : MonoBehaviour
 			bloodCount++;
 		}
 		
-		if( bloodCount <= bloodSplatters.Length )
+		if( bloodCount >= bloodSplatters.Length )
 		{
-			bloodCount = 1;
+			bloodCount = 0;
 		}
 		
 		SplatterBlood( bloodCount );
