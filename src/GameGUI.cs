@@ -786,6 +786,10 @@ public class GameGUI : MonoBehaviour
 								break;
 								
 								case "Purchase":
+									// The perk's price is taken from the stored gold.
+									m_GameStatus.currentGold -= selectedPowerup == "Health" ? healthPrice : selectedPowerup == "Arrows" ? arrowsPrice : ragePrice;
+									m_GameStatus.UpdateGoldAndJade("set");
+									m_GameStatus.UpdateGoldAndJade("get");
 									if (selectedPowerup == "Health")
 									{
 										//Add health to player
@@ -1915,7 +1919,7 @@ public class GameGUI : MonoBehaviour
             {
 	            //Setting messages
 				if (PlayerPrefs.GetInt ("EnergyCount") == 0 &&
-					PlayerPrefs.GetInt ("Gave10ExtraEnergy") == 0)
+					PlayerPrefs.GetInt ("GaveExtra10Energy") == 0)
 				{
 					PlayerPrefs.SetInt ("DisplayMessageEnergy", 1);
 					PlayerPrefs.SetInt ("DisplayMessage", 1);
@@ -1941,6 +1945,7 @@ public class GameGUI : MonoBehaviour
 			PlayerPrefs.SetInt("HealthSpawnRate", 1);
 			PlayerPrefs.SetFloat("GoldMultiplier", 0);
 			PlayerPrefs.SetFloat("ExtraArmor", 0);
+			PlayerPrefs.SetInt("GoldSafe", 0);
 			// Gold is banked on leaving only when the player is alive. After a death, gold comes
 			// back only through the first-death, safe-keeping or restore flows.
 			if (!m_GameStatus.isDead)
@@ -1965,7 +1970,7 @@ public class GameGUI : MonoBehaviour
             {
 	            //Setting messages
 				if (PlayerPrefs.GetInt ("EnergyCount") == 0 &&
-					PlayerPrefs.GetInt ("Gave10ExtraEnergy") == 0)
+					PlayerPrefs.GetInt ("GaveExtra10Energy") == 0)
 				{
 					PlayerPrefs.SetInt ("DisplayMessageEnergy", 1);
 					PlayerPrefs.SetInt ("DisplayMessage", 1);
@@ -1989,6 +1994,7 @@ public class GameGUI : MonoBehaviour
             PlayerPrefs.SetInt("HealthSpawnRate", 1);
             PlayerPrefs.SetFloat("GoldMultiplier", 0);
             PlayerPrefs.SetFloat("ExtraArmor", 0);
+            PlayerPrefs.SetInt("GoldSafe", 0);
 			if (!m_GameStatus.isDead)
 			{
 				m_GameStatus.AddGold();

@@ -669,7 +669,7 @@ public class GameStatus : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Fixes the multiplier at 2 × (1 + bonus) and then toggles the pause state.
+	/// Fixes the multiplier at 2 × (1 + bonus) and opens the battle end screen, which pauses.
 	/// </summary>
 	public void EndBattle() {
 		
@@ -677,7 +677,6 @@ public class GameStatus : MonoBehaviour {
 		currentGoldMultiplier = 2 + (2*startGoldMultiplier);
 		
 		m_GameGUI.SetBattleEndScreen(true);
-		PauseGame();
 	}
 	
 	/// <summary>

@@ -59,7 +59,7 @@ public class UnityAdsHolderGame : MonoBehaviour
 
 	/// <summary>
 	/// On a finished video the same goldAmount is credited and then passed to the after-restore
-	/// screen. A skipped or failed video grants nothing and opens no screen.
+	/// screen. A skipped or failed video grants nothing and returns to the Game Over screen.
 	/// </summary>
 	public void ShowRestoreVideo(int goldAmount)
 	{
@@ -76,9 +76,11 @@ public class UnityAdsHolderGame : MonoBehaviour
 					break;
 				case ShowResult.Skipped:
 					// Do not reward the player
+					m_GameGUI.SetAfterRestoreFailed();
 					break;
 				case ShowResult.Failed:				
 					// Do not reward the player				
+					m_GameGUI.SetAfterRestoreFailed();
 					break;
 				}
 			} };

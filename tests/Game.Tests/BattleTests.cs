@@ -235,4 +235,170 @@ public class BattleTests : Player
 		Assert.True(Overlay("ScreenOverlayDeath").color.a > 0.5f);
 		Assert.Equal(pm.transform.position.z, Camera.main.transform.position.z, 1);
 	}
+
+	string[] Shown { get { return game.Show(); } }
+
+	[Fact]
+	public void L2_PauseStopsTimeAndTheEndGoesBackToTheMapWithTheRecords()
+	{
+		Battle("Level1", ("ExtraArmor", 1000f), ("TotalGold", 500f), ("GoldSafe", 1), ("HasArmy", 1), ("EnergyCount", 0), ("GaveExtra10Energy", 1), ("DisplayedPerks", 1), ("ResetStats280915", 1));
+		Taps("ArmyButton");
+		game.Wait(20);
+		Taps("PauseButton");
+		Assert.Contains("PauseEndTitle: Game Paused", Shown);
+		float z = pm.transform.position.z;
+		game.Wait(5);
+		Assert.Equal(z, pm.transform.position.z);
+		Taps("GUINewPauseEnd_Two");
+		game.Wait(1);
+		Assert.True(pm.transform.position.z > z);
+		Taps("PauseButton", "GUINewPauseEnd_Three");
+		Assert.Contains("scoresTitle: Battle Ended", Shown);
+		float gold = gs.totalGold, distance = gs.distanceTraveled;
+		Assert.True(gold > 0);
+		Taps("GUINewScores_Red");
+		Assert.Contains("scene MainMenu", log);
+		Assert.True(Showing("LevelTitle: Summer Assault"));
+		Assert.Equal(0, Int("ReturnFromLevel"));
+		Assert.Equal(distance, Float("Level1Distance"));
+		Assert.True(Float("Level1Score") > 0 && Float("TopScore") == Float("Level1Score"));
+		Assert.Equal(500 + gold, Float("TotalGold"));
+		Assert.Equal(new[] { 0, 0, 0 }, new[] { "HasArmy", "GoldSafe", "DisplayMessageEnergy" }.Select(Int));
+	}
+
+	[Fact]
+	public void L3_WaveButtonsOpenTheWaveScreenAndThePerkShopSellsForGold()
+	{
+		Battle("Level1", ("ExtraArmor", 1000f), ("TotalGold", 1000f));
+		Assert.True(Until(() => GameHost.Find("WaveLeave"), 40));
+		Taps("WaveLeave");
+		Assert.Contains("scoresTitle: Wave 1 Conquered", Shown);
+		Assert.Equal(0, Time.timeScale);
+		Taps("GUINewScores_Green");
+		Assert.Contains("purchaseTitle: Prepare for the next wave!", Shown);
+		// Health and arrows are full, so only rage is for sale.
+		Assert.False(GameHost.Find("GUINewPurchase_Arrows").GetComponent<BoxCollider>().enabled);
+		Taps("GUINewPurchase_Rage", "GUINewPurchase_Yes");
+		Assert.Equal(900, Float("TotalGold"));
+		Assert.Equal(100, pm.rageTimer);
+		Assert.False(GameHost.Find("GUINewPurchase_Rage").GetComponent<BoxCollider>().enabled);
+		Taps("GUINewPurchase_Yes");
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void L4_TheCurrencyShopsWorkInsideTheLevel()
+	{
+		Battle("Level1", ("TotalJade", 1f));
+		SPFacebook.friends.AddRange(new[] { "ann", "bob" });
+		game.Wait(1);
+		Taps("PauseButton", "DisplayJade", "PurchaseJade1");
+		Assert.Equal(1, Float("TotalJade"));
+		OnePF.OpenIAB.SetPayingForTests(true);
+		Taps("PurchaseJade2");
+		Assert.Equal(16, Float("TotalJade"));
+		Taps("PurchaseBackJade", "DisplayGold", "PurchaseGold1");
+		Assert.Equal(new[] { 100f, 15f }, new[] { "TotalGold", "TotalJade" }.Select(Float));
+		Taps("FreeGoldButton", "FreeGoldButtonAd", "FreeGoldButtonInvite");
+		Assert.Equal(250, Float("TotalGold"));
+		Taps("PurchaseBackGold");
+		Assert.Contains("PauseEndTitle: Game Paused", Shown);
+	}
+
+	// A kill for some gold, then no input until the enemies kill the player.
+	void DieWithGold()
+	{
+		game.Drag(0, 200, "SheathButton");
+		KillWith(() => game.Swipe("left"));
+		Assert.True(Until(() => pm.isDead, 90));
+		game.Wait(1);
+	}
+
+	[Fact]
+	public void L5_TheFirstDeathRefundsAllTheGoldAndSafeKeepingHalf()
+	{
+		Battle("Level1", ("TotalGold", 100f));
+		DieWithGold();
+		Assert.Contains("FirstDeathGoldText: Since this is your first lost battle / we have restored all your / earned gold. /  / Better luck next time!", Shown);
+		Taps("GUINewFirstGold_Continue");
+		Assert.Equal(100 + gs.totalGold, Float("TotalGold"));
+		Assert.Equal(1, Int("FirstDeath"));
+
+		Battle("Level1", ("TotalGold", 100f), ("FirstDeath", 1), ("GoldSafe", 1));
+		DieWithGold();
+		Assert.True(GameHost.Find("GUINew50Gold_Continue"));
+		Taps("GUINew50Gold_Continue");
+		Assert.Equal(0, Int("GoldSafe"));
+		Assert.Equal(100 + gs.totalGold, Float("TotalGold"));
+		Assert.True(gs.m_GameGUI.gold50shown);
+		Assert.Contains("scoresTitle: Game Over", Shown);
+	}
+
+	[Fact]
+	public void L5_GameOverRestoresTheGoldForJadeOrByAdAndASkippedAdGivesNothing()
+	{
+		(string, object)[] dead = { ("TotalGold", 100f), ("TotalJade", 2f), ("FirstDeath", 1) };
+		Battle("Level1", dead);
+		DieWithGold();
+		Assert.Contains(Shown, l => l.StartsWith("scoresTexts:") && l.Contains("Gold lost:"));
+		Taps("GUINewScores_Green", "GUINewPurchase_Yes", "GUINewPurchase_Yes");
+		Assert.Equal(new[] { 100 + gs.totalGold, 1 }, new[] { "TotalGold", "TotalJade" }.Select(Float));
+
+		Battle("Level1", dead);
+		DieWithGold();
+		Taps("GUINewScores_Green", "GUINewPurchase_Yes", "GUINewPurchase_No");
+		Assert.Equal(new[] { 100 + Mathf.Round(gs.totalGold / 2), 2 }, new[] { "TotalGold", "TotalJade" }.Select(Float));
+		Assert.Contains(Shown, l => l.StartsWith("scoresTexts:") && l.Contains("Gold restored:"));
+
+		Battle("Level1", dead);
+		DieWithGold();
+		UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Skipped;
+		Taps("GUINewScores_Green", "GUINewPurchase_Yes", "GUINewPurchase_No");
+		Assert.Equal(100, Float("TotalGold"));
+		Assert.Contains("scoresTitle: Game Over", Shown);
+		Assert.False(GameHost.Find("GUINewScores_Green"));
+		Assert.True(GameHost.Find("GUINewScores_Red"));
+	}
+
+	[Fact]
+	public void L6_KillingTheShogunEndsTheBattleWithItsReward()
+	{
+		Battle("Level1", ("ExtraArmor", 100000f), ("StartDistance", 1150f), ("HiltCount", 5), ("TotalJade", 3f));
+		game.Drag(0, 200, "SheathButton");
+		EnemyMovement shogun = Engine.Objects.First(g => g.name == "Shogun").GetComponent<EnemyMovement>();
+		Assert.True(Until(() =>
+		{
+			Vector3 d = shogun.transform.position - pm.transform.position;
+			Input.acceleration = new Vector3(Mathf.Clamp(d.x, -1, 1), 0, 0);
+			if (Math.Abs(d.x) < 1 && d.z > 1 && d.z < 3) game.Swipe("left");
+			return gs.killedShogun == 1;
+		}, 60));
+		Input.acceleration = Vector3.zero;
+		Assert.Contains("scoresTitle: Shogun Killed!", Shown);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(1, Int("ShogunBattle1"));
+		Assert.Equal(13, Float("TotalJade"));
+		Taps("GUINewScores_Red", "GUINewPauseEnd_Three");
+		Assert.Contains("scene MainMenu", log);
+
+		// The debug key ends the battle the same way, and the end screen stays paused.
+		Battle("Level1");
+		game.Key("L");
+		game.Wait(1);
+		Assert.Contains("scoresTitle: Shogun Killed!", Shown);
+		Assert.Equal(0, Time.timeScale);
+	}
+
+	[Fact]
+	public void L7_AnAchievementReachedInPlaySlidesInAndCreditsItsReward()
+	{
+		Battle("Level1", ("FootDistance", 495f), ("ExtraArmor", 1000f));
+		Assert.True(Until(() => Int("Achievement0Level1") == 1, 10));
+		Transform banner = GameHost.Find("AchievementBanner").transform;
+		Assert.True(Until(() => banner.GetComponent<GUIPositioner>().offset < -0.2f, 2));
+		Assert.Contains(Shown, l => l.StartsWith("AchievementName: ") && !l.Contains("Reward"));
+		Assert.True(Until(() => Float("TotalGold") > 0, 4));
+		Assert.Contains(Shown, l => l == "AchievementName: Reward: " + Float("TotalGold") + " GOLD!");
+		Assert.True(Until(() => banner.GetComponent<GUIPositioner>().offset >= 1.5f, 4));
+	}
 }

@@ -61,6 +61,7 @@ public abstract class Player : IDisposable
 	public void Dispose()
 	{
 		OnePF.OpenIAB.SetPayingForTests(false);
+		UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Finished;
 		SPFacebook.friends.Clear();
 		Assert.Empty(Engine.errors);
 		File.Delete(prefs);
