@@ -28,6 +28,8 @@ public class GameHost
 		{
 			case "MainMenu": MainMenuScene.Build(); break;
 			case "Level1": case "Level2": case "Level3": LevelScene.Battle(scene); break;
+			case "Duel1": case "Duel2": case "Duel3": LevelScene.Duel(); break;
+			case "Tutorial": LevelScene.Tutorial(); break;
 			default: output("(no builder for " + scene + " yet: an empty scene)"); break;
 		}
 	}

@@ -71,7 +71,7 @@ static class LevelScene
 	}
 	static Transform Screen(string name, Transform parent) { return Obj(name, parent).Hidden().transform; }
 
-	public class Level { public Transform player, horse, ronin; public GameStatus status; public AnnouncementText announcement; }
+	public class Level { public Transform player, horse, ronin, gui; public GameStatus status; }
 
 	/// <summary>What every in-level scene holds: the player first (its Start sets the horse the others read).</summary>
 	public static Level Common(bool duel, bool tutorial)
@@ -231,8 +231,6 @@ static class LevelScene
 		var display = guiObj.GetComponent<AchievementDisplay>();
 		display.achievementDisplay = Obj("AchievementBanner", gui, typeof(GUIPositioner)).transform;
 		display.achievementName = Text("AchievementName", display.achievementDisplay);
-		GameObject announcement = Obj("Announcement", gui, typeof(TextMesh), typeof(AnnouncementText));
-		announcement.GetComponent<TextMesh>().color = new Color(0.5f, 0, 0, 0);
 		foreach (var t in new[] { typeof(ScreenOverlay), typeof(ScreenOverlayDeath), typeof(ScreenOverlayRage), typeof(ScreenOverlaySlowTime) })
 			Set(Obj(t.Name, null, typeof(GUITexture), t).GetComponent(t.Name), "playerObject", player);
 		foreach (var t in new[] { typeof(FBGame), typeof(UnityAdsHolderGame), typeof(ChartboostHolderGame) }) Obj(t.Name, null, t);
@@ -276,7 +274,7 @@ static class LevelScene
 		for (int t = 0; t < 20; t++) Item("GrassClump", grass).localPosition = new Vector3(t % 5 - 2, 0, 2 * t);
 		Obj("Flocks", null, typeof(FlocksMaker)).GetComponent<FlocksMaker>().flocksTrans = Row("Flock", null, 3, Item);
 		Obj("Banner", null, typeof(BannerWind)); Obj("Boat", null, typeof(BoatRotation));
-		return new Level { player = player, horse = horseObj.transform, ronin = ronin.transform, status = status, announcement = announcement.GetComponent<AnnouncementText>() };
+		return new Level { player = player, horse = horseObj.transform, ronin = ronin.transform, status = status, gui = gui };
 	}
 
 	/// <summary>
@@ -355,16 +353,65 @@ static class LevelScene
 		new[] { "SamuraiHigh1", "SamuraiHigh2", "SamuraiHigh2", "Archer", "Samurai" },
 		new[] { "SamuraiHigh1", "SamuraiHigh2", "Archer", "Samurai", "Shogun" } };
 
+	/// <summary>Duel1-3: one opponent at a time from the six the duel spawner reads, and its archer.</summary>
+	public static void Duel()
+	{
+		Level lv = Common(true, false);
+		EnemySpawnerDuel spawner = Add<EnemySpawnerDuel>("EnemySpawnerDuel");
+		spawner.enemies = new[] { "Ashigaru1", "Ashigaru2", "Samurai", "SamuraiHigh1", "SamuraiHigh2", "Shogun" }
+			.Select(type => Enemy(type, spawner.transform, Vector3.zero, lv.player).transform).ToArray();
+		spawner.archer = Enemy("Archer", spawner.transform, Vector3.zero, lv.player).transform;
+		Finish(lv, "randomThunder", "currentEnemy");
+	}
+
+	/// <summary>The tutorial: the gate and target makers of its horse and foot steps, the targets that run
+	/// ahead of the player, and the spawners of its samurai steps.</summary>
+	public static void Tutorial()
+	{
+		Level lv = Common(false, true);
+		TutorialStatus tutorial = lv.status.gameObject.AddComponent<TutorialStatus>();
+		GatesMaker Maker(string name, string gate, Vector3 size, string tag = "Untagged")
+		{
+			GatesMaker m = Add<GatesMaker>(name);
+			Box(gate, m.transform, new Vector3(0, 0, -100), size, tag).GetComponent<BoxCollider>().center = new Vector3(0, size.y / 2, 0);
+			return m;
+		}
+		tutorial.GatesMaker_horse = Maker("GatesMakerHorse", "HorseGate", new Vector3(3, 4, 1));
+		tutorial.TargetMaker_Horse = Maker("EnemyMakerHorse", "HorseTarget", new Vector3(1, 2, 1), "Enemy");
+		tutorial.TargetMaker_Horse.transform.GetChild(0).gameObject.AddComponent<HorseTarget>();
+		tutorial.GatesMaker_foot = Maker("GatesMakerFoot", "FootGate", new Vector3(3, 4, 1));
+		Transform Target(string name, float ahead, Vector3 size)
+		{
+			GameObject t = Box(name, lv.player, new Vector3(0, 0, ahead), size, "TutorialTarget");
+			t.AddComponent<SpriteRenderer>(); t.AddComponent<TutorialTarget>();
+			return t.transform;
+		}
+		tutorial.cuttingTarget = Target("CuttingTarget", 1.6f, new Vector3(1, 2, 0.6f));
+		tutorial.arrowTarget = Target("ArrowTarget", 15, new Vector3(1.5f, 2, 0.5f));
+		Transform Spawner(string name)
+		{
+			EnemySpawnerTutorial s = Add<EnemySpawnerTutorial>(name);
+			s.m_EnemyMovement = Enemy("Samurai", s.transform, Vector3.zero, lv.player);
+			s.enemyTrans = s.m_EnemyMovement.transform;
+			return s.transform;
+		}
+		tutorial.enemyTarget = Spawner("EnemyTarget");
+		tutorial.enemyTargetRage = Spawner("EnemyTargetRage");
+		Finish(lv, "randomThunder");
+	}
+
 	/// <summary>Level1 "Summer Assault" (wind and petals), Level2 "Winter Campaign" (snow), Level3 "Rainy Season Showdown" (thunder and rain).</summary>
 	public static void Battle(string level)
 	{
 		Level lv = Common(false, false);
 		Transform player = lv.player;
+		AnnouncementText announcement = Obj("Announcement", lv.gui, typeof(TextMesh), typeof(AnnouncementText)).GetComponent<AnnouncementText>();
+		announcement.GetComponent<TextMesh>().color = new Color(0.5f, 0, 0, 0);
 		for (int w = 0; w < Waves.Length; w++)
 		{
 			EnemySpawner spawner = Add<EnemySpawner>("Wave" + w);
 			spawner.playerObj = player;
-			spawner.m_AnnouncementText = lv.announcement;
+			spawner.m_AnnouncementText = announcement;
 			spawner.enemiesTrans = Waves[w].Select((type, i) =>
 			{
 				EnemyMovement e = Enemy(type, spawner.transform, new Vector3(0, 0, 25 + 25 * w + 6 * i), player);

@@ -520,8 +520,6 @@ public class GameStatus : MonoBehaviour {
 		
 		if(duelMode) {
 			
-			totalScore = Mathf.RoundToInt(duelCalcScore/100)*100;
-			
 			if(m_GameGUI.gold50shown == true) {
 			
 				// Duel gold has no distance term but does have a factor of 5. For example,

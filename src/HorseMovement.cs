@@ -5,7 +5,7 @@ using UnityEngine;
 /// runningSpeed, easing back to full speed after an enemy blow stops it. Enemy blades take 25
 /// health a hit; at 0 the horse dies and the rider dismounts (PlayerMovement's dismount runs
 /// once hasHorse is false). In the tutorial the horse counts the horse gates it rides through,
-/// as PlayerMovement counts foot gates.
+/// as PlayerMovement counts foot gates, and leaves the rider after the horse steps.
 /// </summary>
 public class HorseMovement : MonoBehaviour {
 
@@ -39,7 +39,8 @@ public class HorseMovement : MonoBehaviour {
 		{
 			return;
 		}
-		if(horseHealth <= 0)
+		// In the tutorial the rider goes on on foot once the two horse steps are done.
+		if(horseHealth <= 0 || m_GameStatus.tutorialMode && m_TutorialStatus.tutorialStep > 2)
 		{
 			isDead = true;
 			runningSpeed = 0;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : Player
+public class LevelTests : Player
 {
 	PlayerMovement pm;
 	GameStatus gs;
@@ -400,5 +400,112 @@ public class BattleTests : Player
 		Assert.True(Until(() => Float("TotalGold") > 0, 4));
 		Assert.Contains(Shown, l => l == "AchievementName: Reward: " + Float("TotalGold") + " GOLD!");
 		Assert.True(Until(() => banner.GetComponent<GUIPositioner>().offset >= 1.5f, 4));
+	}
+
+	// Swipes at the duel's opponent as it comes within reach, and goes on to the next duel, until done.
+	void Duel(EnemySpawnerDuel duel, Func<bool> done)
+	{
+		Assert.True(Until(() =>
+		{
+			Transform e = duel.currentEnemy;
+			if (e && e.gameObject.activeInHierarchy && e.position.z - pm.transform.position.z is float dz && dz > 1 && dz < 3.5f) game.Swipe("left");
+			if (!done() && GameHost.Find("GUINewScores_Green")) Taps("GUINewScores_Green");
+			return done();
+		}, 400));
+	}
+
+	[Fact]
+	public void D1_DuelOpponentsComeOneAtATimeWithTheDuelScreenBetween()
+	{
+		Battle("Duel1", ("ExtraArmor", 1000f), ("ResetStats280915", 1));
+		var duel = Script<EnemySpawnerDuel>("EnemySpawnerDuel");
+		Assert.False(GameHost.Find("BowButton"));
+		game.Drag(0, 200, "SheathButton");
+		Assert.True(Until(() => duel.currentEnemy, 6));
+		Assert.True(Time.timeSinceLevelLoad > 5);
+		Assert.Equal("Ashigaru1", duel.currentEnemy.name);
+		Assert.Equal(pm.transform.position.z + 30, duel.currentEnemy.position.z, 0);
+		Duel(duel, () => GameHost.Find("GUINewScores_Green"));
+		Assert.Contains("scoresTitle: Duel Won!", Shown);
+		Assert.Contains("Label: Next Duel", Shown);
+		Taps("GUINewScores_Green");
+		Assert.True(Until(() => duel.currentEnemy && duel.currentEnemy.GetComponent<EnemyMovement>().isDead == false, 5));
+		Duel(duel, () => duel.kills == 3);
+		// Three Ashigaru: 3 x 5 points x 100, times 1.3 for three duels won, on the screen as stored.
+		Assert.Equal(1950, gs.totalScore, 1);
+		Assert.True(Until(() => GameHost.Find("GUINewScores_Red"), 10));
+		Taps("GUINewScores_Red");
+		Assert.Contains("PauseEndTitle: Game Over", Shown);
+		Taps("GUINewPauseEnd_Three");
+		Assert.Contains("scene MainMenu", log);
+		Assert.Equal(1950, Float("Duel1Score"), 1);
+	}
+
+	[Fact]
+	public void D2_KillingTheDuelShogunUnlocksItsBladeOrPaysJade()
+	{
+		Battle("Duel1", ("ExtraArmor", 100000f), ("ResetStats280915", 1));
+		var duel = Script<EnemySpawnerDuel>("EnemySpawnerDuel");
+		game.Drag(0, 200, "SheathButton");
+		Duel(duel, () => gs.killedShogun == 1);
+		Assert.Contains("scoresTitle: Shogun Killed!", Shown);
+		Assert.Equal(new[] { 1, 1 }, new[] { "ShogunDuel1", "Blade3Unlocked" }.Select(Int));
+		Taps("GUINewScores_Red", "GUINewPauseEnd_Three");
+		Assert.Contains("scene MainMenu", log);
+		Assert.True(Float("Duel1Score") > 0);
+	}
+
+	// Plays each step's task with the gestures its screen asks for, and goes on from each screen; returns the screens.
+	System.Collections.Generic.List<string> PlayTutorial(TutorialStatus tutorial)
+	{
+		var screens = new System.Collections.Generic.List<string>();
+		int menus = log.Count(l => l == "scene MainMenu");
+		Assert.True(Until(() =>
+		{
+			GameObject next = GameHost.Find("GUINewPauseEnd_Two");
+			if (next)
+			{
+				screens.Add(tutorial.tutorialStep + " " + next.GetComponentInChildren<TextMesh>().text);
+				Taps("GUINewPauseEnd_Two");
+				return log.Count(l => l == "scene MainMenu") > menus;
+			}
+			int step = tutorial.tutorialStep;
+			Transform aim = step == 1 ? tutorial.currentHorseGate : step == 2 ? tutorial.currentHorseTarget : step == 3 ? tutorial.currentFootGate : null;
+			Input.acceleration = aim ? new Vector3(Mathf.Clamp(aim.position.x - pm.transform.position.x - (step == 2 ? 0.5f : 0), -1, 1), 0, 0) : Vector3.zero;
+			if (step == 4 || step == 16) game.Drag(0, 200, "SheathButton");
+			if (step == 8) foreach (string d in new[] { "left", "right", "up", "down" }) { game.Swipe(d); game.Wait(1); }
+			if (step == 9) { game.Swipe("left"); game.Wait(0.5f); }
+			if (step == 10) { game.Defend("up"); game.Wait(1.2f); }
+			if (step == 11) foreach (string d in new[] { "left", "right", "down" }) { game.Defend(d); game.Wait(1.2f); }
+			if (step == 12) game.Drag(0, 200, "BowButton");
+			if (step == 13) { game.Drag(0, -200); game.Wait(1.5f); }
+			if ((step == 16 || step == 17) && Ahead(1, 3)) game.Swipe("left");
+			return false;
+		}, 400));
+		return screens;
+	}
+
+	[Fact]
+	public void T1_TheTutorialStepsCountEachTaskAndTheFinishPaysOnce()
+	{
+		StartWith("Tutorial", ("ResetStats280915", 1));
+		pm = Script<PlayerMovement>("Player");
+		TutorialStatus tutorial = Script<TutorialStatus>("gameController");
+		game.Wait(2.5f);
+		Assert.Contains("PauseEndTitle: Welcome!", Shown);
+		Taps("GUINewPauseEnd_Two");
+		game.Wait(2.5f);
+		Assert.Contains("PauseEndTitle: (01/17) Horse movement", Shown);
+		Taps("GUINewPauseEnd_Two");
+		Assert.Equal("Tutorial: 1/17", tutorial.m_GameGUI.scoreDisplay.text);
+		Assert.Equal(Enumerable.Range(2, 18).Select(s => s + " " + (s == 19 ? "Exit" : new[] { 5, 6, 7, 14, 15, 18 }.Contains(s) ? "Next" : "Continue")), PlayTutorial(tutorial));
+		Assert.Equal(new[] { 5, 5, 5, 3, 5, 5, 5 }, new[] { tutorial.totalHorseGates, tutorial.totalHorseTargets, tutorial.totalFootGates, tutorial.blocksCount,
+			Math.Min(5, tutorial.cutTargetsTotal), Math.Min(5, tutorial.arrowTargetsTotal), Math.Min(5, tutorial.enemyTargetsRageTotal) });
+		Assert.Equal(new[] { 1f, 5f, 0f }, new[] { Int("FinishedTutorial"), Float("TotalJade"), Float("TotalGold") });
+
+		Start("Tutorial");
+		pm = Script<PlayerMovement>("Player");
+		PlayTutorial(Script<TutorialStatus>("gameController"));
+		Assert.Equal(new[] { 5f, 250f }, new[] { Float("TotalJade"), Float("TotalGold") });
 	}
 }
