@@ -141,6 +141,9 @@ public class LevelTests : Player
 		Assert.True(pm.numberOfArrows < 5);
 		Assert.Equal(1, gs.arrowKills);
 		Assert.Equal(pm.numberOfArrows, gs.guiArrowCount.Count(a => a.gameObject.activeSelf));
+		// Charging the bow slows time, which the slow-time overlay shows.
+		game.Drag(0, -200);
+		Assert.True(Until(() => GameHost.Find("ScreenOverlaySlowTime").GetComponent<GUITexture>().color.a > 0.3f, 1));
 	}
 
 	[Fact]
@@ -170,8 +173,10 @@ public class LevelTests : Player
 			Input.acceleration = new Vector3(Mathf.Clamp(to.position.x - pm.transform.position.x, -1, 1), 0, 0);
 			return done();
 		}, 60);
-		Assert.True(Steer(health, () => pm.playersHealth == pm.topHealth), $"{pm.transform.position} {health.position} {pm.playersHealth} {pm.isDead}");
+		Assert.True(Steer(health, () => pm.playersHealth == pm.topHealth));
 		Assert.True(Steer(rage, () => pm.rageTimer > 90));
+		game.Wait(1);
+		Assert.True(GameHost.Find("ScreenOverlayRage").GetComponent<GUITexture>().color.a > 0.1f);
 		Input.acceleration = Vector3.zero;
 		game.Drag(0, 200, "SheathButton");
 		KillWith(() => game.Swipe("up"));
@@ -223,7 +228,7 @@ public class LevelTests : Player
 	}
 
 	[Fact]
-	public void L9_OverlaysShowDamageRageAndSlowTime()
+	public void L9_OverlaysShowDamageAndDeathAndTheCameraFollows()
 	{
 		Battle("Level1", ("ExtraArmor", 0f));
 		GUITexture Overlay(string name) => GameHost.Find(name).GetComponent<GUITexture>();
