@@ -22,7 +22,7 @@ static class LevelScene
 		"swing_high 2H_Walk_swing_high_stright", "uppercut 2H_360_Uppercut_on_place", "special 2H_Specal_attack",
 		"power_thrust 2H_Power_Trust", "heavy_smash 2H_Heavy+Smash", "block_start 2H_block_Start" };
 
-	public static void PlayerTable(Animator a)
+	static void PlayerTable(Animator a)
 	{
 		Table(a, "M_run", new[] {
 			"M_run hasHorse Horse_riding", "Horse_riding !hasHorse M_run",
@@ -38,7 +38,7 @@ static class LevelScene
 				.Concat(Attacks.Where(t => !t.Contains("block") && !t.Contains("special")).Select(t => t.Split(' ')[1] + " 0.8 2H_combat_run")).ToArray());
 	}
 
-	public static void EnemyTable(Animator a, bool archer)
+	static void EnemyTable(Animator a, bool archer)
 	{
 		if (archer)
 			Table(a, "Archer_walk_Combat", new[] { "Archer_walk_Combat doAttack0 Get_Arrow", "* isDead Death", "Death quickSwitch Archer_walk_Combat" },
@@ -71,10 +71,10 @@ static class LevelScene
 	}
 	static Transform Screen(string name, Transform parent) { return Obj(name, parent).Hidden().transform; }
 
-	public class Level { public Transform player, horse, ronin, gui; public GameStatus status; }
+	class Level { public Transform player, horse, ronin, gui; public GameStatus status; }
 
 	/// <summary>What every in-level scene holds: the player first (its Start sets the horse the others read).</summary>
-	public static Level Common(bool duel, bool tutorial)
+	static Level Common(bool duel, bool tutorial)
 	{
 		// The player, its weapons and armour.
 		GameObject playerObj = Box("Player", null, new Vector3(0, 0.8f, 0), new Vector3(1, 2, 1), "Player", 0, true);
@@ -86,10 +86,11 @@ static class LevelScene
 		PlayerTable(pm.mainAnimator);
 		pm.bowAnimator = Add<Animator>("BowAnimator", player);
 		pm.m_PlayerAudio = Obj("PlayerSteps", player, typeof(AudioSource), typeof(PlayerAudio)).GetComponent<PlayerAudio>();
-		GameObject sword = Box("Sword", player, new Vector3(0, 0, 1), Vector3.one, "PlayerSword", 0, true);
-		Object.Destroy(sword.GetComponent<BoxCollider>());
-		sword.AddComponent<CapsuleCollider>().isTrigger = true;
-		sword.AddComponent<Renderer>(); sword.AddComponent<ParticleSystem>();
+		// The blade's collider is a capsule, which its script sizes to the chosen blade.
+		GameObject sword = Obj("Sword", player, typeof(CapsuleCollider), typeof(Renderer), typeof(ParticleSystem));
+		sword.transform.localPosition = new Vector3(0, 0, 1);
+		sword.tag = "PlayerSword";
+		sword.GetComponent<CapsuleCollider>().isTrigger = true;
 		Obj("Sparks", sword.transform, typeof(ParticleSystem), typeof(AudioSource));
 		SwordScript blade = sword.AddComponent<SwordScript>();
 		blade.isPlayer = true;
@@ -281,7 +282,7 @@ static class LevelScene
 	/// The references a scene sets by hand: the player, horse and ronin fields point at them. Then Wire fills
 	/// the rest, except the fields the scripts fill themselves or leave optional.
 	/// </summary>
-	public static void Finish(Level level, params string[] leaveEmpty)
+	static void Finish(Level level, params string[] leaveEmpty)
 	{
 		var named = new System.Collections.Generic.Dictionary<string, Transform> {
 			{ "playerObj", level.player }, { "playerObject", level.player }, { "playerTrans", level.player }, { "horse", level.horse }, { "roninObject", level.ronin } };
@@ -303,7 +304,7 @@ static class LevelScene
 	}
 
 	// An enemy of the type its name says, walking toward the player (negative speed) with its blade or bow.
-	public static EnemyMovement Enemy(string type, Transform parent, Vector3 at, Transform player)
+	static EnemyMovement Enemy(string type, Transform parent, Vector3 at, Transform player)
 	{
 		GameObject e = Box(type, parent, at, new Vector3(1, 2, 1), "Enemy", 16);
 		e.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
