@@ -63,10 +63,11 @@ static class LevelScene
 		g.tag = tag; g.layer = layer;
 		return g;
 	}
-	static Transform Labelled(string name, Transform parent, string label = "")
+	// A button whose label, the first text under it, the GUI reads and writes.
+	static Transform Labelled(string name, Transform parent)
 	{
 		Transform b = Button(name, parent).transform;
-		Text("Label", b, label);
+		Text("Label", b);
 		return b;
 	}
 	static Transform Screen(string name, Transform parent) { return Obj(name, parent).Hidden().transform; }
