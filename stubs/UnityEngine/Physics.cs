@@ -102,10 +102,11 @@ namespace UnityEngine
 		{
 			Vector3 o = ray.origin, d = ray.direction;
 			float near = 0, far = float.MaxValue;
-			t = 0;
-			if (o.x >= min.x && o.x <= max.x && o.y >= min.y && o.y <= max.y && o.z >= min.z && o.z <= max.z) return false;
-			return Axis(o.x, d.x, min.x, max.x, ref near, ref far) && Axis(o.y, d.y, min.y, max.y, ref near, ref far) &&
-				Axis(o.z, d.z, min.z, max.z, ref near, ref far) && (t = near) == near;
+			bool inside = o.x >= min.x && o.x <= max.x && o.y >= min.y && o.y <= max.y && o.z >= min.z && o.z <= max.z;
+			bool hit = !inside && Axis(o.x, d.x, min.x, max.x, ref near, ref far) && Axis(o.y, d.y, min.y, max.y, ref near, ref far) &&
+				Axis(o.z, d.z, min.z, max.z, ref near, ref far);
+			t = hit ? near : 0;
+			return hit;
 		}
 		static bool Axis(float o, float d, float lo, float hi, ref float near, ref float far)
 		{
@@ -120,7 +121,7 @@ namespace UnityEngine
 		// After each fixed step: each pair that starts to overlap, one a trigger, calls OnTriggerEnter on both sides.
 		internal static void Triggers()
 		{
-			var live = Live(~0).ToList();
+			var live = Live(~0);
 			var min = new Vector3[live.Count];
 			var max = new Vector3[live.Count];
 			for (int i = 0; i < live.Count; i++) live[i].Bounds(out min[i], out max[i]);
