@@ -420,6 +420,7 @@ public class SwordScript : MonoBehaviour
 			if( m_GameStatus.tutorialMode == false )
 			{
 				m_GameStatus.numOfKills++;
+				m_GameStatus.CountKills();
 			}
 			
 			// This sets emission on this blade's particle system, so bloodPart must exist. Start
@@ -488,6 +489,7 @@ public class SwordScript : MonoBehaviour
 			if( m_GameStatus.tutorialMode == false )
 			{
 				m_GameStatus.numOfKills++;
+				m_GameStatus.CountKills();
 			}
 			
 			// The root object must carry RoninMovement, because it is read without a null check.
@@ -826,6 +828,15 @@ public class SwordScript : MonoBehaviour
 			audioSource.PlayOneShot( grunts[gruntIndex] );
 		}
 		
+		// Tutorial kills add nothing to the total or to the no-damage streaks. The kill is counted
+		// before the end screen and CountKills read the totals.
+		if( m_GameStatus.tutorialMode == false )
+		{
+			m_GameStatus.numOfKills++;
+			m_GameStatus.numOfKillsNoDamage++;
+			m_GameStatus.numOfKillsNoDamageArmy++;
+		}
+		
 		// Statistics are only recorded when this blade has a PlayerMovement reference.
 		if( m_PlayerMovement )
 		{
@@ -878,14 +889,6 @@ public class SwordScript : MonoBehaviour
 			
 			m_GameStatus.CountKills();
 			m_GameStatus.CountMoves();
-		}
-		
-		// Tutorial kills add nothing to the total or to the no-damage streaks.
-		if( m_GameStatus.tutorialMode == false )
-		{
-			m_GameStatus.numOfKills++;
-			m_GameStatus.numOfKillsNoDamage++;
-			m_GameStatus.numOfKillsNoDamageArmy++;
 		}
 		
 		bloodPart.emissionRate = 300;

@@ -395,6 +395,21 @@ public class LevelTests : Player
 	}
 
 	[Fact]
+	public void L7_SwordAndSupportKillsCountInTheTotalsAsTheyHappen()
+	{
+		Battle("Level1", ("ExtraArmor", 1000f), ("TotalKills", 49), ("HasArmy", 1), ("ResetStats280915", 1));
+		game.Drag(0, 200, "SheathButton");
+		KillWith(() => game.Swipe("left"));
+		Assert.Equal(1, Int("Achievement1Level1"));
+		Taps("ArmyButton");
+		game.Wait(10);
+		Taps("PauseButton", "GUINewPauseEnd_Three");
+		int kills = gs.numOfKills;
+		Taps("GUINewScores_Red");
+		Assert.Equal(49 + kills, Int("TotalKills"));
+	}
+
+	[Fact]
 	public void L7_AnAchievementReachedInPlaySlidesInAndCreditsItsReward()
 	{
 		Battle("Level1", ("FootDistance", 495f), ("ExtraArmor", 1000f));
