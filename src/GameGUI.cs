@@ -1729,6 +1729,8 @@ public class GameGUI : MonoBehaviour
 				SetShogunAchievements();
 			}
 			
+			m_GameStatus.scoresSet = false;
+			m_GameStatus.SetScores (false);
 			
 			string end1 = "Total distance:\nTotal kills:\nTotal score:\nGold multiplier:\n";
 			scoresTexts.text = end1 + "<color=#000000>Gold earned:</color>";

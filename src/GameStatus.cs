@@ -242,26 +242,7 @@ public class GameStatus : MonoBehaviour {
 		
 		currentWave = Mathf.Clamp(currentWave,1,9);
 		
-		// Once the battle has ended, this block no longer runs, so the fixed multiplier set by
-		// EndBattle is not overwritten.
-		if(!battleEnded) {
-			if(!duelMode && !tutorialMode) {
-				// Each wave adds 0.1, and the stored bonus then scales the result. For example,
-				// wave 3 with a bonus of 0.5 gives 1.2 + 0.6 = 1.8, and the next wave gives 1.3 *
-				// 1.5 = 1.95.
-				float tempGoldMultiplier = 1 + (currentWave-1) * 0.1f;
-					
-				currentGoldMultiplier = tempGoldMultiplier + tempGoldMultiplier * startGoldMultiplier;
-				nextGoldMultiplier = (tempGoldMultiplier + 0.1f) + ((tempGoldMultiplier + 0.1f)*startGoldMultiplier);
-			
-			} else if(duelMode) {
-				// In a duel, each kill of any enemy type adds 0.1 in place of the wave step.
-				duelMultiplier = 1 + (killedAshigaru + killedAshigaru2 + killedArcher + killedSamurai + killedGeneral1 + killedGeneral2 + killedShogun ) * 0.1f;
-				
-				currentGoldMultiplier = duelMultiplier + duelMultiplier * startGoldMultiplier;
-				nextGoldMultiplier = (duelMultiplier + 0.1f) + ((duelMultiplier + 0.1f) * startGoldMultiplier);
-			}
-		}
+		UpdateGoldMultiplier();
 		
 		// The duel timer only counts down while no pause of any kind is active. It stops at or
 		// just below 0.
@@ -321,6 +302,32 @@ public class GameStatus : MonoBehaviour {
 		
 		if(!isDead) {
 			CalculateStats();
+		}
+	}
+	
+	/// <summary>
+	/// The gold multiplier of the current wave, or in a duel of the kills so far.
+	/// </summary>
+	public void UpdateGoldMultiplier() {
+		// Once the battle has ended, this block no longer runs, so the fixed multiplier set by
+		// EndBattle is not overwritten.
+		if(!battleEnded) {
+			if(!duelMode && !tutorialMode) {
+				// Each wave adds 0.1, and the stored bonus then scales the result. For example,
+				// wave 3 with a bonus of 0.5 gives 1.2 + 0.6 = 1.8, and the next wave gives 1.3 *
+				// 1.5 = 1.95.
+				float tempGoldMultiplier = 1 + (currentWave-1) * 0.1f;
+					
+				currentGoldMultiplier = tempGoldMultiplier + tempGoldMultiplier * startGoldMultiplier;
+				nextGoldMultiplier = (tempGoldMultiplier + 0.1f) + ((tempGoldMultiplier + 0.1f)*startGoldMultiplier);
+			
+			} else if(duelMode) {
+				// In a duel, each kill of any enemy type adds 0.1 in place of the wave step.
+				duelMultiplier = 1 + (killedAshigaru + killedAshigaru2 + killedArcher + killedSamurai + killedGeneral1 + killedGeneral2 + killedShogun ) * 0.1f;
+				
+				currentGoldMultiplier = duelMultiplier + duelMultiplier * startGoldMultiplier;
+				nextGoldMultiplier = (duelMultiplier + 0.1f) + ((duelMultiplier + 0.1f) * startGoldMultiplier);
+			}
 		}
 	}
 	

@@ -862,6 +862,8 @@ public class SwordScript : MonoBehaviour
 					break;
 				case "Shogun":	
 					m_GameStatus.killedShogun++;
+					// A duel's multiplier counts this kill before the end screen reads it.
+					m_GameStatus.UpdateGoldMultiplier();
 					m_GameStatus.m_GameGUI.SetBattleEndScreen( true );
 					break;
 			}

@@ -470,9 +470,14 @@ public class LevelTests : Player
 		Duel(duel, () => gs.killedShogun == 1);
 		Assert.Contains("scoresTitle: Shogun Killed!", Shown);
 		Assert.Equal(new[] { 1, 1 }, new[] { "ShogunDuel1", "Blade3Unlocked" }.Select(Int));
+		string numbers = Shown.First(l => l.StartsWith("scoresNumbers:"));
+		game.Wait(10);
+		float held = Float("TotalGold");
 		Taps("GUINewScores_Red", "GUINewPauseEnd_Three");
 		Assert.Contains("scene MainMenu", log);
-		Assert.True(Float("Duel1Score") > 0);
+		// The end screen's kills, score and gold, the Shogun's included, are those stored and banked.
+		Assert.Contains($" / {Int("TotalKills")} / {Float("Duel1Score"):f0} / ", numbers);
+		Assert.EndsWith($">{Float("TotalGold") - held:f0}</color>", numbers);
 	}
 
 	// Plays each step's task with the gestures its screen asks for, and goes on from each screen; returns the screens.
