@@ -1134,8 +1134,9 @@ public class GameGUI : MonoBehaviour
 							}
 							
 							// On return, the restore label is kept and its button is checked
-							// again, since jade may have been bought in the meantime. Any other
-							// label rebuilds the default perk screen.
+							// again, since jade may have been bought in the meantime. The perk
+							// shop is rebuilt to its default layout; the first restore screen
+							// stays as it was.
 							if (lastScreenJade == "Purchase")
 							{
 								//Checking if that is Restore (-1)
@@ -1158,7 +1159,7 @@ public class GameGUI : MonoBehaviour
 										purchaseYes.gameObject.GetComponent<BoxCollider>().enabled = false;
 									}
 								}
-								else
+								else if (currentScreen == "Purchase")
 								{
 									SetPurchaseScreen (true);
 									purchaseYes.gameObject.GetComponent<SpriteRenderer>().color = Color.white;
@@ -1185,10 +1186,13 @@ public class GameGUI : MonoBehaviour
 							if (purchaseScreen.gameObject.activeSelf)
 							{
 								lastScreenGold = "Purchase";
-								// The purchase screen is reset to its default perk layout before
-								// it is hidden. "PurchaseBackGold" then lands on a clean screen
-								// instead of a half-chosen perk.
-								SetPurchaseScreen(true);
+								// The perk shop is reset to its default layout before it is
+								// hidden. "PurchaseBackGold" then lands on a clean screen instead
+								// of a half-chosen perk. A restore screen is kept for the return.
+								if (currentScreen == "Purchase")
+								{
+									SetPurchaseScreen(true);
+								}
 								purchaseScreen.gameObject.SetActive (false);
 							}
 							
@@ -1317,9 +1321,18 @@ public class GameGUI : MonoBehaviour
 								pauseEndScreen.gameObject.SetActive (true);
 							}
 							
+							// A restore screen comes back as it was left; the jade restore is
+							// built again, since gold bought here may have spent its jade.
 							if (lastScreenGold == "Purchase")
 							{
-								SetPurchaseScreen (true);
+								if (currentScreen == "Restore (-1       )")
+								{
+									SetRestoreScreen (true);
+								}
+								else if (currentScreen == "Purchase")
+								{
+									SetPurchaseScreen (true);
+								}
 								purchaseScreen.gameObject.SetActive (true);
 							}
 							

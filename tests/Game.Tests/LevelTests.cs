@@ -346,7 +346,12 @@ public class LevelTests : Player
 		Battle("Level1", dead);
 		DieWithGold();
 		Assert.Contains(Shown, l => l.StartsWith("scoresTexts:") && l.Contains("Gold lost:"));
-		Taps("GUINewScores_Green", "GUINewPurchase_Yes", "GUINewPurchase_Yes");
+		// A detour through the currency shops comes back to the restore screen it left.
+		Taps("GUINewScores_Green", "DisplayJade", "PurchaseBackJade", "DisplayGold", "PurchaseBackGold");
+		Assert.Contains("purchaseTitle: Restore Gold", Shown);
+		Taps("GUINewPurchase_Yes", "DisplayGold", "PurchaseBackGold", "DisplayJade", "PurchaseBackJade");
+		Assert.Contains("purchaseTitle: Select Method", Shown);
+		Taps("GUINewPurchase_Yes");
 		Assert.Equal(new[] { 100 + gs.totalGold, 1 }, new[] { "TotalGold", "TotalJade" }.Select(Float));
 
 		Battle("Level1", dead);
