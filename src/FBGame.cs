@@ -30,6 +30,14 @@ public class FBGame : MonoBehaviour {
 		Debug.Log("Facebook initializing..");
 	}
 	
+	// The plugin outlives the scene, so its handlers go with this object.
+	void OnDestroy() {
+		SA_Singleton<SPFacebook>.instance.OnInitCompleteAction 	    -= OnInit;
+		SA_Singleton<SPFacebook>.instance.OnAuthCompleteAction 	    -= OnAuth;
+		SA_Singleton<SPFacebook>.instance.OnPostingCompleteAction   -= OnPost;
+		SA_Singleton<SPFacebook>.instance.OnAppRequestCompleteAction  -= OnInvite;
+	}
+	
 	void Start () {
 	}
 	
@@ -87,14 +95,18 @@ public class FBGame : MonoBehaviour {
 	}
 
 	private void OnInvite(FBAppRequestResult res) {
-		Debug.Log (res.ToString ());
+		Debug.Log (res);
 
 		if (res != null) {
 			var deserializedJson = Json.Deserialize(res.Result.Text) as Dictionary<string, object>;
 			
-			// The request result is expected to carry a "to" list of invited recipients; its
-			// length drives the reward.
-			IEnumerable<object> friends = (IEnumerable<object>)deserializedJson["to"];
+			// A sent request carries a "to" list of invited recipients; its length drives the
+			// reward. A cancelled or failed one has none and pays nothing.
+			object to;
+			if (deserializedJson == null || !deserializedJson.TryGetValue("to", out to)) {
+				return;
+			}
+			IEnumerable<object> friends = (IEnumerable<object>)to;
 			
 			int totalCount2 = friends.Count();
 			for (int i = 1; i <= totalCount2; ++i) {

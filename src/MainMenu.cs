@@ -1450,6 +1450,12 @@ public class MainMenu : MonoBehaviour {
 				}
 				break;
 			}
+			// Short of gold or jade nothing is bought, and the popup's menu opens again as on
+			// OnlineBack.
+			if(!IsInvoking("SetArmoryActive") && !IsInvoking("SetStableActive"))
+			{
+				Invoke(lastOnlineMessageMenu == "Stable" ? "SetStableActive" : "SetArmoryActive", 0.25f);
+			}
 			break;
 		}
 		

@@ -25,7 +25,7 @@ public class ScreenOverlay : MonoBehaviour
 
 		if (m_PlayerMovement.isDead) {
 			Color oldColor = guiTex.color;
-			guiTex.color = new Color(170, 0, 0, Mathf.Lerp(oldColor.a, 0.1f, Time.deltaTime * 1));
+			guiTex.color = new Color(170/255f, 0, 0, Mathf.Lerp(oldColor.a, 0.1f, Time.deltaTime * 1));
 		}
 	}
 }

@@ -19,7 +19,7 @@ public class ScreenOverlaySlowTime : MonoBehaviour
 			// timeScale 1 gives 0, and 0.25 gives 0.75. With no lerp, the tint tracks timeScale at
 			// once.
 			float desiredOpacity = (1f - Time.timeScale);
-			guiTex.color = new Color(125, 110, 80, desiredOpacity);
+			guiTex.color = new Color(125/255f, 110/255f, 80/255f, desiredOpacity);
 		}
 	}
 }

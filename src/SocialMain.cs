@@ -29,6 +29,13 @@ public class SocialMain : MonoBehaviour {
 		
 		SPInstagram.OnPostingCompleteAction += OnInstagramPostComplete;
 	}
+	// The plugin outlives the scene, so its handlers go with this object.
+	void OnDestroy() {
+		SA_Singleton<SPTwitter>.Instance.OnTwitterInitedAction -= TW_OnInit;
+		SA_Singleton<SPTwitter>.Instance.OnAuthCompleteAction -= TW_OnAuth;
+		SA_Singleton<SPTwitter>.Instance.OnPostingCompleteAction -= TW_OnPost;
+		SPInstagram.OnPostingCompleteAction -= OnInstagramPostComplete;
+	}
 	void Start(){
 		SA_Singleton<SPTwitter>.instance.AuthenticateUser();
 	}

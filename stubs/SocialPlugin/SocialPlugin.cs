@@ -1,22 +1,11 @@
 // Stand-in for the mobile social plugin (Facebook, Twitter, Instagram sign-in and sharing services):
 // logins succeed, posts and shares report success, and the invite dialog sends to the friends that the
-// host or a test gave it (none by default), answering with real JSON.
+// host or a test gave it (none by default: the dialog is cancelled), answering with real JSON. Its events
+// fire every handler still subscribed, as a plain C# event does.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json;
 using UnityEngine;
-
-static class Raise
-{
-	// Handlers of scripts destroyed with their scene stay subscribed to the long-lived plugin: they are passed over.
-	static IEnumerable<Delegate> Live(Delegate handlers)
-	{
-		return handlers == null ? Enumerable.Empty<Delegate>() : handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o);
-	}
-	public static void To(Action handlers) { foreach (Action h in Live(handlers)) h(); }
-	public static void To<T>(Action<T> handlers, T result) { foreach (Action<T> h in Live(handlers)) h(result); }
-}
 
 public class SA_Singleton<T> where T : new()
 {
@@ -70,22 +59,24 @@ public class SPFacebook
 	public event Action<FBAppRequestResult> OnAppRequestCompleteAction;
 
 	public bool IsLoggedIn { get; private set; }
-	public void Init() { Raise.To(OnInitCompleteAction); }
+	public void Init() { OnInitCompleteAction?.Invoke(); }
 	public void Login(string scopes)
 	{
 		IsLoggedIn = true;
-		Raise.To(OnAuthCompleteAction, new FBResult("{\"is_logged_in\":true}"));
+		OnAuthCompleteAction?.Invoke(new FBResult("{\"is_logged_in\":true}"));
 	}
 	public void SendInvite(string title, string message, string data, string[] to)
 	{
 		var sent = to ?? friends.ToArray();
-		string json = JsonSerializer.Serialize(new Dictionary<string, object> { { "request", "req" + sent.Length }, { "to", sent } });
-		Raise.To(OnAppRequestCompleteAction, new FBAppRequestResult(new FBResult(json)));
+		// With nobody picked the dialog is closed: a cancelled request, with no recipients.
+		string json = JsonSerializer.Serialize(sent.Length == 0 ? new Dictionary<string, object> { { "cancelled", true } }
+			: new Dictionary<string, object> { { "request", "req" + sent.Length }, { "to", sent } });
+		OnAppRequestCompleteAction?.Invoke(new FBAppRequestResult(new FBResult(json)));
 	}
 	public void PostImage(string caption, Texture2D image)
 	{
 		Debug.Log("Facebook post: " + caption);
-		Raise.To(OnPostingCompleteAction, new FBPostResult(image != null, "post" + ++posts));
+		OnPostingCompleteAction?.Invoke(new FBPostResult(image != null, "post" + ++posts));
 	}
 }
 
@@ -95,9 +86,9 @@ public class SPTwitter
 	public event Action<TWResult> OnAuthCompleteAction;
 	public event Action<TWResult> OnPostingCompleteAction;
 
-	public void Init(string consumer_key, string consumer_secret) { Raise.To(OnTwitterInitedAction, new TWResult(true)); }
-	public void AuthenticateUser() { Raise.To(OnAuthCompleteAction, new TWResult(true)); }
-	internal void Posted(bool ok) { Raise.To(OnPostingCompleteAction, new TWResult(ok)); }
+	public void Init(string consumer_key, string consumer_secret) { OnTwitterInitedAction?.Invoke(new TWResult(true)); }
+	public void AuthenticateUser() { OnAuthCompleteAction?.Invoke(new TWResult(true)); }
+	internal void Posted(bool ok) { OnPostingCompleteAction?.Invoke(new TWResult(ok)); }
 }
 
 public class SPInstagram
@@ -106,7 +97,7 @@ public class SPInstagram
 	public void Share(Texture2D image, string message)
 	{
 		Debug.Log("Instagram post: " + message);
-		Raise.To(OnPostingCompleteAction, image != null ? InstagramPostResult.Success : InstagramPostResult.UnknownError);
+		OnPostingCompleteAction?.Invoke(image != null ? InstagramPostResult.Success : InstagramPostResult.UnknownError);
 	}
 }
 

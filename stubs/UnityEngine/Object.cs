@@ -30,7 +30,7 @@ namespace UnityEngine
 		{
 			if (!obj) return;
 			if (obj is GameObject go) go.DestroyTree();
-			else if (obj is Component c) { c.Disable(); c.gameObject.components.Remove(c); c.destroyed = true; Physics.all.Remove(c as Collider); }
+			else if (obj is Component c) { c.Release(); c.gameObject.components.Remove(c); }
 			else obj.destroyed = true;
 		}
 	}
@@ -90,7 +90,7 @@ namespace UnityEngine
 		{
 			foreach (var g in Tree().ToList())
 			{
-				foreach (var c in g.components.ToList()) { c.Disable(); c.destroyed = true; Physics.all.Remove(c as Collider); }
+				foreach (var c in g.components.ToList()) c.Release();
 				g.destroyed = true;
 				Engine.objects.Remove(g);
 				activations++;
@@ -135,6 +135,14 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		internal virtual void Disable() { }
+		// Destroyed: disabled first, then OnDestroy for a script that woke.
+		internal void Release()
+		{
+			Disable();
+			if (this is Behaviour b && b.awoken) Engine.Send(this, "OnDestroy");
+			destroyed = true;
+			Physics.all.Remove(this as Collider);
+		}
 	}
 
 	public class Behaviour : Component
@@ -170,6 +178,7 @@ namespace UnityEngine
 		internal bool started;
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Call { owner = this, method = methodName, at = Time.time + time }); }
+		public bool IsInvoking(string methodName) { return Engine.invokes.Any(c => c.owner == this && c.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

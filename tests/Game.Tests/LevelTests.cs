@@ -141,9 +141,11 @@ public class LevelTests : Player
 		Assert.True(pm.numberOfArrows < 5);
 		Assert.Equal(1, gs.arrowKills);
 		Assert.Equal(pm.numberOfArrows, gs.guiArrowCount.Count(a => a.gameObject.activeSelf));
-		// Charging the bow slows time, which the slow-time overlay shows.
+		// Charging the bow slows time, which the slow-time overlay shows in its tint.
 		game.Drag(0, -200);
-		Assert.True(Until(() => GameHost.Find("ScreenOverlaySlowTime").GetComponent<GUITexture>().color.a > 0.3f, 1));
+		GUITexture tint = GameHost.Find("ScreenOverlaySlowTime").GetComponent<GUITexture>();
+		Assert.True(Until(() => tint.color.a > 0.3f, 1));
+		Assert.Equal(new Color(125 / 255f, 110 / 255f, 80 / 255f, tint.color.a), tint.color);
 	}
 
 	[Fact]
@@ -294,8 +296,9 @@ public class LevelTests : Player
 	[Fact]
 	public void L4_TheCurrencyShopsWorkInsideTheLevel()
 	{
+		// Started twice: the first level's Facebook handlers pay nothing in the second.
+		Battle("Level1");
 		Battle("Level1", ("TotalJade", 1f));
-		SPFacebook.friends.AddRange(new[] { "ann", "bob" });
 		game.Wait(1);
 		Taps("PauseButton", "DisplayJade", "PurchaseJade1");
 		Assert.Equal(1, Float("TotalJade"));
@@ -304,7 +307,11 @@ public class LevelTests : Player
 		Assert.Equal(16, Float("TotalJade"));
 		Taps("PurchaseBackJade", "DisplayGold", "PurchaseGold1");
 		Assert.Equal(new[] { 100f, 15f }, new[] { "TotalGold", "TotalJade" }.Select(Float));
-		Taps("FreeGoldButton", "FreeGoldButtonAd", "FreeGoldButtonInvite");
+		// An invite sent to nobody is cancelled and pays nothing.
+		Taps("FreeGoldButton", "FreeGoldButtonInvite");
+		Assert.Equal(100, Float("TotalGold"));
+		SPFacebook.friends.AddRange(new[] { "ann", "bob" });
+		Taps("FreeGoldButtonAd", "FreeGoldButtonInvite");
 		Assert.Equal(250, Float("TotalGold"));
 		Taps("PurchaseBackGold");
 		Assert.Contains("PauseEndTitle: Game Paused", Shown);

@@ -176,6 +176,12 @@ public class MainMenuTests : Player
 		Taps("DisplayGold", "FreeGoldButton", "FreeGoldButtonInvite");
 		Assert.Equal(75, Float("TotalGold"));
 		Assert.Equal(1, Int("Achievement13Level3"));
+
+		// An invite sent to nobody is cancelled and pays nothing.
+		OnMainMenu();
+		SPFacebook.friends.Clear();
+		Taps("DisplayGold", "FreeGoldButton", "FreeGoldButtonInvite");
+		Assert.Equal(0, Float("TotalGold"));
 	}
 
 	[Fact]
@@ -219,6 +225,15 @@ public class MainMenuTests : Player
 		Taps("Armory", "ArmoryBlade", "RadioArmory03", "ArmoryOrderButton", "ArmoryOrderButton");
 		Assert.Equal(1, Int("Blade2Unlocked"));
 		Assert.True(Float("TotalJade") < 5);
+
+		// Offline, an order is offered for gold and jade at once; short of jade, the popup goes
+		// back to the armory.
+		OnMainMenu(gold: 2000);
+		Script<Clock>("Clock").timeServerURL = "http://127.0.0.1:1/time.php";
+		game.Wait(2);
+		Taps("Armory", "ArmoryButtonRight", "ArmoryOrderButton", "OnlineGetButton");
+		Assert.Equal(2000, Float("TotalGold"));
+		Assert.True(GameHost.Find("ArmoryOrderButton"));
 	}
 
 	[Fact]
