@@ -87,11 +87,13 @@ static class LevelScene
 		PlayerTable(pm.mainAnimator);
 		pm.bowAnimator = Add<Animator>("BowAnimator", player);
 		pm.m_PlayerAudio = Obj("PlayerSteps", player, typeof(AudioSource), typeof(PlayerAudio)).GetComponent<PlayerAudio>();
-		// The blade's collider is a capsule, which its script sizes to the chosen blade.
+		// The blade's collider is a capsule, which its script sizes to the chosen blade; it is live only
+		// while an attack swings.
 		GameObject sword = Obj("Sword", player, typeof(CapsuleCollider), typeof(Renderer), typeof(ParticleSystem));
 		sword.transform.localPosition = new Vector3(0, 0, 1);
 		sword.tag = "PlayerSword";
 		sword.GetComponent<CapsuleCollider>().isTrigger = true;
+		sword.GetComponent<CapsuleCollider>().enabled = false;
 		Obj("Sparks", sword.transform, typeof(ParticleSystem), typeof(AudioSource));
 		SwordScript blade = sword.AddComponent<SwordScript>();
 		blade.isPlayer = true;

@@ -228,12 +228,13 @@ public class ArrowScript : MonoBehaviour {
                     thisTrans.position += thisTrans.forward * 7 * Time.deltaTime;
                 }
 
-                // Height always follows the player: 0.25 below when mounted, 0.5 above on foot.
+                // Height follows the player, 0.25 below when mounted and 0.5 above on foot, except
+                // while a blocked arrow falls.
                 Vector3 tempPos = thisTrans.position;
-                if (m_PlayerMovement.hasHorse){
+                if (m_PlayerMovement.hasHorse && !arrowBlocked){
                     thisTrans.position = new Vector3(tempPos.x, m_PlayerMovement.gameObject.transform.position.y - 0.25f, tempPos.z);
                 }
-                else{
+                else if (!arrowBlocked){
                     thisTrans.position = new Vector3(tempPos.x, m_PlayerMovement.gameObject.transform.position.y + 0.5f, tempPos.z);
                 }
 

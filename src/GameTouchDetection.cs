@@ -163,6 +163,10 @@ public class GameTouchDetection : MonoBehaviour {
 				sheathActive = false;
 				bowActive = false;
 				readMouseInput = true;
+				// A gesture read after this press's action was sent goes with the press.
+				swipedDown = swipedUp = swipedLeft = swipedRight = false;
+				swipedDownDefense = swipedUpDefense = swipedLeftDefense = swipedRightDefense = false;
+				doAction = false;
 			}
 			else if (!Input.GetMouseButton(0)) {
 				if (m_PlayerMovement.bowCharged) {
@@ -333,7 +337,7 @@ public class GameTouchDetection : MonoBehaviour {
 		// The second finger's state is read only while two or more touches exist. With one or
 		// none, an active defence is treated as ended, so its swipe fires.
 		if (Input.touchCount > 1) {
-			touchEndedDefense = (Input.GetTouch(1).phase == TouchPhase.Ended || Input.GetTouch(1).phase == TouchPhase.Canceled && defenseActive);
+			touchEndedDefense = ((Input.GetTouch(1).phase == TouchPhase.Ended || Input.GetTouch(1).phase == TouchPhase.Canceled) && defenseActive);
 		}
 		
 		if (Input.touchCount <= 1 && defenseActive) {
@@ -417,6 +421,7 @@ public class GameTouchDetection : MonoBehaviour {
 			swipedUpDefense = false;
 			swipedLeftDefense = false;
 			swipedRightDefense = false;
+			touchEndedDefense = false;
 		}
 	}
 
@@ -660,11 +665,10 @@ public class GameTouchDetection : MonoBehaviour {
 			
 			bool touchEnded = Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled;
 			if (touchEnded) {
-				circleCount = 1;
-				
 				if (circleCount != 8 && circleCount != 1) {
 					CircleFailed();
 				}
+				circleCount = 1;
 				
 				if (circleCount == 1) {
 					circleCheck[0].gameObject.renderer.enabled = false;

@@ -59,7 +59,7 @@ public class MenuCamera : MonoBehaviour {
 						mainCamera.position = Vector3.Slerp(mainCamera.position, currentTarget.camPos, Time.deltaTime * 4);
 					}	
 			
-				if(mainCamera.position != currentTarget.camEul){
+				if(mainCamera.eulerAngles != currentTarget.camEul){
 					mainCamera.eulerAngles =  Vector3.Lerp(mainCamera.eulerAngles, currentTarget.camEul, Time.deltaTime * 4);
 				}
 				

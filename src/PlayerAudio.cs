@@ -34,9 +34,9 @@ public class PlayerAudio : MonoBehaviour {
 	void PlaySteps(){
 		
 		stepSpeed = m_PlayerMovement.runningSpeed * 1.5f;
-		// |sin| reaches 0.99 twice per period, so the step rate follows running speed; at higher
-		// frame rates a step can restart over several frames.
-		if(Mathf.Abs(Mathf.Sin(Time.time * stepSpeed)) >= 0.99f){
+		// |sin| reaches 0.99 twice per period, so the step rate follows running speed; a step
+		// still playing is not restarted on the next frames of the same peak.
+		if(Mathf.Abs(Mathf.Sin(Time.time * stepSpeed)) >= 0.99f && !audioPlayer.isPlaying){
 			audioPlayer.Play();
 		}
 	}

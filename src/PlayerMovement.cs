@@ -401,6 +401,7 @@ public class PlayerMovement : MonoBehaviour
 				noScream.Play();
 				playedNoScream = true;
 			}
+			playedNoScream = true;
 			GetComponent<Collider>().enabled = false;
 		}
 		#endregion
@@ -445,16 +446,18 @@ public class PlayerMovement : MonoBehaviour
 			targetSpeed = Mathf.Lerp(targetSpeed,startSpeed,Time.deltaTime*5f);
 		}
 		// unsheathingDone only changes when the invoked method runs 0.5 s later, so until then
-		// this condition stays true on every frame.
+		// this condition stays true; a call still pending is not queued again.
 		if(swordSheathed && unsheathingDone)
 		{
 			mainAnimator.SetTrigger("sheath_sword");
-			Invoke ("HasNoSword",0.5f);
+			if(!IsInvoking("HasNoSword"))
+				Invoke ("HasNoSword",0.5f);
 		}
 		else if(!swordSheathed && !unsheathingDone)
 		{
 			mainAnimator.SetTrigger("unsheath_sword");
-			Invoke ("HasSword",0.5f);
+			if(!IsInvoking("HasSword"))
+				Invoke ("HasSword",0.5f);
 		}
 		// Plain running hides the sword mesh and the hilt.
 		if(mainAnimator.GetCurrentAnimatorStateInfo(0).nameHash==Animator.StringToHash("Base Layer.M_run"))
@@ -637,7 +640,7 @@ public class PlayerMovement : MonoBehaviour
 		else if(!hasHorse)
 		{
 			float _posX = thisTrans.position.x;
-			if(!m_GameStatus.duelMode)
+			if(!m_GameStatus.duelMode && !m_GameStatus.tutorialMode)
 				_posX = Mathf.Clamp(_posX,-100f,100f);
 			else if(m_GameStatus.duelMode)
 				_posX = Mathf.Clamp(_posX,-2f,2f);

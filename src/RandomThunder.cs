@@ -17,10 +17,14 @@ public class RandomThunder : MonoBehaviour {
 	bool startRain;
 	float rainGoal;
 	float lastRainCheck;
+	// Drawn again each time its wait is over.
+	float thunderWait, rainWait;
 	// Use this for initialization
 	void Start () {
 	lastThunderTime = Time.time;
 	lastRainCheck = Time.time;
+	thunderWait = Random.Range(8,15);
+	rainWait = Random.Range(5,10);
 	thunderLight = GetComponent<Light>();
 	
 	skyboxMat.SetColor("_Tint", Color.gray);
@@ -45,7 +49,7 @@ public class RandomThunder : MonoBehaviour {
 		
 		// The integer Random.Range excludes its upper bound: 5..9 seconds here, and a 3/6 chance
 		// to start or a 1/6 chance to stop.
-		if(Time.time > lastRainCheck + Random.Range(5,10)){
+		if(Time.time > lastRainCheck + rainWait){
 			if(Random.Range(0,6) > 2 && !startRain){
 				StartRain();
 			}
@@ -53,6 +57,7 @@ public class RandomThunder : MonoBehaviour {
 				StopRain();
 			}
 			lastRainCheck = Time.time;
+			rainWait = Random.Range(5,10);
 		}
 		
 		
@@ -72,13 +77,14 @@ public class RandomThunder : MonoBehaviour {
 		
 		
 		
-		// The integer range gives 8..14 seconds, drawn again every frame.
-		if(Time.time > lastThunderTime + Random.Range(8,15) ){
+		// The integer range gives 8..14 seconds, drawn again after each flash.
+		if(Time.time > lastThunderTime + thunderWait ){
 			thunderLight.intensity = 4;
 			RenderSettings.fogColor = new Color(0.9f,0.8f,0.75f);
 			skyboxMat.SetColor("_Tint", new Color(0.9f,0.8f,0.75f));
 			m_PlayerAudio.PlayThunder();
 			lastThunderTime = Time.time;
+			thunderWait = Random.Range(8,15);
 			
 		}
 		if(thunderLight.intensity != 0){

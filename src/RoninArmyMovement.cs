@@ -135,7 +135,7 @@ public class RoninArmyMovement : MonoBehaviour
 
 					obstacleSet = false;	
 					Vector3 targetPos = thisTrans.position + new Vector3(0, 1, 1);
-					Quaternion rotation = Quaternion.LookRotation (targetPos);	
+					Quaternion rotation = Quaternion.LookRotation (targetPos - thisTrans.position);	
 					thisTrans.eulerAngles = Vector3.Lerp(thisTrans.eulerAngles , rotation.eulerAngles, Time.deltaTime * 10);
 					float clampYAxis = thisTrans.eulerAngles.y;
 					thisTrans.eulerAngles = new Vector3(0, clampYAxis, 0);	

@@ -108,7 +108,7 @@ public class RoninMovement : MonoBehaviour
 
 					obstacleSet = false;	
 					Vector3 targetPos = thisTrans.position + new Vector3(0, 1, 1);
-					Quaternion rotation = Quaternion.LookRotation (targetPos);	
+					Quaternion rotation = Quaternion.LookRotation (targetPos - thisTrans.position);	
 					thisTrans.eulerAngles = Vector3.Lerp(thisTrans.eulerAngles , rotation.eulerAngles, Time.deltaTime * 10);
 					float clampYAxis = thisTrans.eulerAngles.y;
 					thisTrans.eulerAngles = new Vector3(0, clampYAxis, 0);	
@@ -203,14 +203,15 @@ public class RoninMovement : MonoBehaviour
 		if(hitPause > 0){
 			hitPause -= Time.deltaTime;
 		}
-		// At 10 or more kills speed is no longer retargeted and runningSpeed keeps its last value.
+		// At 10 or more kills speed is no longer retargeted here: it winds down below, so the
+		// fighter falls behind and leaves.
 		if(hitPause <= 0 && roundKills < 10){
 			if(!hasTarget){ // Set speed based on position
 				// Exactly 7 ahead matches no branch and keeps the previous target speed.
 				if(thisTrans.position.z > playerObject.position.z + 7){
 					targetSpeed = 1;
 				}
-				else if(thisTrans.position.z < playerObject.position.z + 7){
+				else if(thisTrans.position.z < playerObject.position.z + 7 && thisTrans.position.z >= playerObject.position.z){
 					targetSpeed = 7;
 				}
 				else if(thisTrans.position.z < playerObject.position.z){
@@ -249,6 +250,7 @@ public class RoninMovement : MonoBehaviour
 		}
 		if(roundKills >= 10){
 			targetSpeed -= Time.deltaTime;
+			runningSpeed = Mathf.Lerp(runningSpeed , targetSpeed, Time.deltaTime * 8);
 		}
 		thisTrans.position += base.transform.forward * runningSpeed * Time.deltaTime;
 		Vector3 currentPos = thisTrans.position;

@@ -9,7 +9,7 @@ public class SnowController : MonoBehaviour {
 	public PlayerMovement m_PlayerMovement;
 	public ParticleSystem snowSystem, blizzardSystem;
 	public AudioSource snowAudio;
-	float lastBlizzardTime, blizzardDuration;
+	float lastBlizzardTime, blizzardDuration, blizzardWait;
 	public float snowEmissionGoal, blizzardEmissionGoal;
 	public Vector3 snowEmissionAngleGoal;
 	public float snowVolumeGoal, snowPitchGoal;
@@ -26,6 +26,7 @@ public class SnowController : MonoBehaviour {
 		snowSystem.startSize = snowSystem.emissionRate /3000 + 0.1f;
 		
 		lastBlizzardTime = Time.time;
+		blizzardWait = Random.Range(blizzardDuration,blizzardDuration * 2);
 	}
 	
 	void Update () {
@@ -51,14 +52,13 @@ public class SnowController : MonoBehaviour {
 		if(snowAudio && snowAudio.volume != snowVolumeGoal){
 			snowAudio.volume = Mathf.MoveTowards(snowAudio.volume, snowVolumeGoal, Time.deltaTime / 2);
 		}
-		if(snowAudio && snowAudio.volume != snowPitchGoal){
+		if(snowAudio && snowAudio.pitch != snowPitchGoal){
 			snowAudio.pitch = Mathf.MoveTowards(snowAudio.pitch, snowPitchGoal, Time.deltaTime / 2);
 		}
 		
 		
-		// A new random threshold is drawn every frame, so the switch tends to come early in the
-		// range of blizzardDuration to twice that.
-		if(Time.time > lastBlizzardTime + Random.Range(blizzardDuration,blizzardDuration * 2)){
+		// The wait is drawn at each switch, between blizzardDuration and twice that.
+		if(Time.time > lastBlizzardTime + blizzardWait){
 			SwitchBlizzard();
 		}
 	
@@ -87,6 +87,7 @@ public class SnowController : MonoBehaviour {
 			blizzardDuration = 10;
 		}
 		lastBlizzardTime = Time.time;
+		blizzardWait = Random.Range(blizzardDuration,blizzardDuration * 2);
 	}
 	
 }

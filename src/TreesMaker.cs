@@ -102,9 +102,9 @@ public class TreesMaker : MonoBehaviour {
 		}
 		else if(m_GameStatus.tutorialMode)
 		{
-			// Tutorial mode keeps an open lane of 8 to 9 units either side, using the full width
-			// for the outer bound.
-			tree.position = playerObj.position + new Vector3(Random.Range(-maxDistanceX/3f, maxDistanceX/3f),4,Random.Range(-1f, maxDistanceZ) + distance);
+			// Tutorial mode keeps an open lane of 8 to 9 units either side, scattering over the full
+			// width beyond it.
+			tree.position = playerObj.position + new Vector3(Random.Range(-maxDistanceX, maxDistanceX),4,Random.Range(-1f, maxDistanceZ) + distance);
 			
 			if(tree.position.x <= playerObj.position.x)
 				tree.position = new Vector3(Mathf.Clamp(tree.position.x, -maxDistanceX, - Random.Range(8,10)), tree.position.y, tree.position.z);

@@ -23,7 +23,7 @@ public class TutorialStatus : MonoBehaviour {
 	[HideInInspector]
 	public bool tutorialPaused; //to display right description
 	/// <summary>
-	/// Stays true for only one frame; Update clears it right after CheckTasks.
+	/// Stays true for one frame; Update clears it before CheckTasks runs again.
 	/// </summary>
 	[HideInInspector]
 	public bool tutorialStepPassed; //to unpause time
@@ -150,6 +150,9 @@ public class TutorialStatus : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
+		if(tutorialStepPassed)
+			tutorialStepPassed = false;
+
 		CheckTasks();
 
 		// The first pause shows the welcome screen 2 seconds after load.
@@ -158,9 +161,6 @@ public class TutorialStatus : MonoBehaviour {
 			tutorialStarted = true;
 			PauseTutorial();
 		}
-
-		if(tutorialStepPassed)
-			tutorialStepPassed = false;
 
 		if(m_GameStatus.tutorialMode && Input.GetKeyDown(KeyCode.T))
 			PauseTutorial();

@@ -9,7 +9,7 @@ public class WindController : MonoBehaviour {
 	public ParticleSystem petalSystem;
 	public AudioSource windAudio;
 	private float lastpetalTime;
-	private float petalDuration;
+	private float petalDuration, petalWait;
 	public float windEmissionGoal;
 	public float petalEmissionGoal;
 	public float windVolumeGoal;
@@ -24,6 +24,7 @@ public class WindController : MonoBehaviour {
 		petalDuration = 15;
 		windSystem.emissionRate = windEmissionGoal;
 		lastpetalTime = Time.time;
+		petalWait = Random.Range(petalDuration,petalDuration*2);
 		// Start speed is half the emission rate, for example 5 gives 2.5; Update later uses a
 		// quarter.
 		windSystem.startSpeed = windSystem.emissionRate/2;
@@ -48,14 +49,13 @@ public class WindController : MonoBehaviour {
 			windAudio.volume = Mathf.MoveTowards(windAudio.volume, windVolumeGoal, Time.deltaTime/2);
 		}
 
-		// This compares volume, not pitch, with the pitch goal.
-		if(windAudio&& windAudio.volume !=windPitchGoal)
+		if(windAudio&& windAudio.pitch !=windPitchGoal)
 		{		
 			windAudio.pitch = Mathf.MoveTowards(windAudio.pitch, windPitchGoal, Time.deltaTime/2);
 		}
 		
-		// The range is drawn again every frame, so the switch time is not one fixed pick.
-		if(Time.time > lastpetalTime + Random.Range(petalDuration,petalDuration*2))
+		// The wait is drawn at each switch, between petalDuration and twice that.
+		if(Time.time > lastpetalTime + petalWait)
 				Switchpetal();
 	}
 	
@@ -75,11 +75,11 @@ public class WindController : MonoBehaviour {
 			windEmissionGoal = 5;
 			windVolumeGoal = 0.1f;
 			windPitchGoal = 0.5f;
-			// Petals stay at 10 in both states once the first gust has happened.
-			petalEmissionGoal = 10f;
+			petalEmissionGoal = 2f;
 			petalDuration = 10;
 		}
 		lastpetalTime = Time.time;
+		petalWait = Random.Range(petalDuration,petalDuration*2);
 	}
 	
 }

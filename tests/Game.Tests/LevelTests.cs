@@ -29,6 +29,15 @@ public class LevelTests : Player
 			Math.Abs(e.transform.position.x - pm.transform.position.x) < 1 && e.transform.position.z - pm.transform.position.z is float dz && dz > near && dz < far);
 	}
 
+	// Tilts the phone toward x, or past a tree that stands in the way just ahead, as a player steers.
+	void SteerTo(float x)
+	{
+		Vector3 p = pm.transform.position;
+		GameObject tree = Engine.Objects.FirstOrDefault(g => g.name == "Tree" && g.activeInHierarchy && Math.Abs(g.transform.position.x - p.x) < 2 &&
+			g.transform.position.z - p.z is float dz && dz > -1 && dz < 6);
+		Input.acceleration = new Vector3(tree ? (p.x < tree.transform.position.x ? -1 : 1) : Mathf.Clamp(x - p.x, -1, 1), 0, 0);
+	}
+
 	// Makes the gesture as an enemy comes within reach, until it kills one.
 	void KillWith(Action gesture, float near = 1.5f, float far = 3.5f)
 	{
@@ -154,7 +163,12 @@ public class LevelTests : Player
 		Battle("Level1", ("ExtraArmor", 100000f), ("HasRonin", 1), ("HasArrows", 1), ("HasArmy", 1));
 		Taps("RoninButton");
 		RoninMovement ronin = Script<RoninMovement>("Ronin");
-		Assert.True(Until(() => ronin.roundKills > 0, 40));
+		// The ronin fights until its tenth kill, then runs on slowing down, falls behind and leaves.
+		Assert.True(Until(() => { SteerTo(0); return ronin.roundKills >= 10; }, 150));
+		float z = ronin.transform.position.z;
+		Until(() => { SteerTo(0); return false; }, 1);
+		Assert.True(ronin.transform.position.z > z + 1);
+		Assert.True(Until(() => { SteerTo(0); return !ronin.gameObject.activeSelf; }, 20));
 		int kills = gs.numOfKills;
 		Taps("ArrowsButton", "ArmyButton");
 		Assert.Equal(6, Engine.Objects.Count(g => g.name == "RoninArmy"));
@@ -170,11 +184,7 @@ public class LevelTests : Player
 		Battle("Level1", ("ExtraArmor", 1000f));
 		Transform health = GameHost.Find("HealthPack").transform, rage = GameHost.Find("RagePack").transform;
 		Assert.True(Until(() => pm.playersHealth < pm.topHealth - 20, 60));
-		bool Steer(Transform to, Func<bool> done) => Until(() =>
-		{
-			Input.acceleration = new Vector3(Mathf.Clamp(to.position.x - pm.transform.position.x, -1, 1), 0, 0);
-			return done();
-		}, 60);
+		bool Steer(Transform to, Func<bool> done) => Until(() => { SteerTo(to.position.x); return done(); }, 60);
 		Assert.True(Steer(health, () => pm.playersHealth == pm.topHealth));
 		Assert.True(Steer(rage, () => pm.rageTimer > 90));
 		game.Wait(1);
@@ -210,6 +220,15 @@ public class LevelTests : Player
 		Assert.Contains(log, l => l == "Hit");
 		Assert.Equal("Death", pm.mainAnimator.CurrentState);
 		Assert.True(GameHost.Find("GUINewFirstGold_Continue"));
+
+		// Archers come from the fourth wave; one backs away only within 6 units of the player.
+		Battle("Level1", ("ExtraArmor", 100000f), ("StartDistance", 525f));
+		EnemyMovement Archer(float near, float far) => Engine.Objects.Where(g => g.name == "Archer" && g.activeInHierarchy).Select(g => g.GetComponent<EnemyMovement>())
+			.FirstOrDefault(e => !e.isDead && e.transform.position.z - pm.transform.position.z is float dz && dz > near && dz < far);
+		Assert.True(Until(() => Archer(8, 30), 30));
+		Assert.False(Archer(8, 30).enemyAnimator.GetBool("archerReverse"));
+		Assert.True(Until(() => Archer(0, 5), 30));
+		Assert.True(Archer(0, 5).enemyAnimator.GetBool("archerReverse"));
 	}
 
 	[Fact]
@@ -250,14 +269,14 @@ public class LevelTests : Player
 	{
 		Battle("Level1", ("ExtraArmor", 1000f), ("TotalGold", 500f), ("GoldSafe", 1), ("HasArmy", 1), ("EnergyCount", 0), ("GaveExtra10Energy", 1), ("DisplayedPerks", 1), ("ResetStats280915", 1));
 		Taps("ArmyButton");
-		game.Wait(20);
+		Until(() => { SteerTo(0); return false; }, 20);
 		Taps("PauseButton");
 		Assert.Contains("PauseEndTitle: Game Paused", Shown);
 		float z = pm.transform.position.z;
 		game.Wait(5);
 		Assert.Equal(z, pm.transform.position.z);
 		Taps("GUINewPauseEnd_Two");
-		game.Wait(1);
+		Until(() => { SteerTo(0); return false; }, 1);
 		Assert.True(pm.transform.position.z > z);
 		Taps("PauseButton", "GUINewPauseEnd_Three");
 		Assert.Contains("scoresTitle: Battle Ended", Shown);
