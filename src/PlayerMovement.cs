@@ -399,7 +399,6 @@ public class PlayerMovement : MonoBehaviour
 			if(!playedNoScream && Random.Range(0,12)>4)
 			{
 				noScream.Play();
-				playedNoScream = true;
 			}
 			playedNoScream = true;
 			GetComponent<Collider>().enabled = false;
