@@ -289,7 +289,7 @@ static class LevelScene
 	{
 		var named = new System.Collections.Generic.Dictionary<string, Transform> {
 			{ "playerObj", level.player }, { "playerObject", level.player }, { "playerTrans", level.player }, { "horse", level.horse }, { "roninObject", level.ronin } };
-		foreach (MonoBehaviour s in Engine.Objects.Where(o => o.transform.parent == null).SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>()))
+		foreach (MonoBehaviour s in Scripts())
 			foreach (var f in s.GetType().GetFields().Where(f => f.FieldType == typeof(Transform) && named.ContainsKey(f.Name) && !(f.GetValue(s) is Transform t && t)))
 				f.SetValue(s, named[f.Name]);
 		Wire(new[] { "audioSource", "enemyAudioSource", "roninAnimator", "overlayTexture", "killCounter", "movesCounter", "handArrow", "flyingArrow", "swordObject" }.Concat(leaveEmpty).ToArray());

@@ -1,6 +1,7 @@
 // The scene file's stand-in: makes the named objects a scene holds and fills the inspector references
 // that are still empty, the way a scene would.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -44,6 +45,12 @@ static class SceneKit
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
+	// Every script of the scene, each once, root by root.
+	public static List<MonoBehaviour> Scripts()
+	{
+		return Engine.Objects.Where(g => g.transform.parent == null).SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).ToList();
+	}
+
 	static bool Inspected(FieldInfo f)
 	{
 		return !f.IsStatic && !f.IsInitOnly && f.GetCustomAttribute<HideInInspector>() == null && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
@@ -56,7 +63,7 @@ static class SceneKit
 	/// </summary>
 	public static void Wire(params string[] leaveEmpty)
 	{
-		var scripts = Engine.Objects.Where(g => g.transform.parent == null).SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).ToList();
+		var scripts = Scripts();
 		foreach (MonoBehaviour s in scripts)
 			foreach (FieldInfo f in s.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Inspected))
 			{
