@@ -2639,8 +2639,8 @@ public class MainMenu : MonoBehaviour {
 					armoryPrice.text = "PRICE: " + headPrices[headTarget];
 					
 					// Integer division before the cast: 900 s gives 15:00, and 330 s gives 05:30.
-					float minutesFloat = Mathf.Floor((float)(headWaits[headTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(headWaits[headTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(headWaits[headTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(headWaits[headTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -2728,8 +2728,8 @@ public class MainMenu : MonoBehaviour {
 				{
 					armoryPrice.text = "PRICE: " + maskPrices[maskTarget];
 					
-					float minutesFloat = Mathf.Floor((float)(maskWaits[maskTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(maskWaits[maskTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(maskWaits[maskTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(maskWaits[maskTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -2829,8 +2829,8 @@ public class MainMenu : MonoBehaviour {
 				{
 					armoryPrice.text = "PRICE: " + bladePrices[bladeTarget];
 					
-					float minutesFloat = Mathf.Floor((float)(bladeWaits[bladeTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(bladeWaits[bladeTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(bladeWaits[bladeTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(bladeWaits[bladeTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -2934,8 +2934,8 @@ public class MainMenu : MonoBehaviour {
 				{
 					armoryPrice.text = "PRICE: " + hiltPrices[hiltTarget];
 					
-					float minutesFloat = Mathf.Floor((float)(hiltWaits[hiltTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(hiltWaits[hiltTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(hiltWaits[hiltTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(hiltWaits[hiltTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -3023,8 +3023,8 @@ public class MainMenu : MonoBehaviour {
 				{
 					armoryPrice.text = "PRICE: " + bowPrices[bowTarget];
 					
-					float minutesFloat = Mathf.Floor((float)(bowWaits[bowTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(bowWaits[bowTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(bowWaits[bowTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(bowWaits[bowTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -3121,8 +3121,8 @@ public class MainMenu : MonoBehaviour {
 				{
 					armoryPrice.text = "PRICE: " + armorPrices[armorTarget];
 					
-					float minutesFloat = Mathf.Floor((float)(armorWaits[armorTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(armorWaits[armorTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(armorWaits[armorTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(armorWaits[armorTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -3225,8 +3225,8 @@ public class MainMenu : MonoBehaviour {
 					// Horse price label has no space after the colon, unlike the armory labels.
 					stablePrice.text = "PRICE:" + horsePrices[horseTarget];
 					
-					float minutesFloat = Mathf.Floor((float)(horseWaits[horseTarget]/60)); 
-					float secondsFloat = Mathf.RoundToInt((float)(horseWaits[horseTarget] % 60)); 
+					float minutesFloat = Mathf.Floor(horseWaits[horseTarget]/60); 
+					float secondsFloat = Mathf.RoundToInt(horseWaits[horseTarget] % 60); 
 					string minutes = minutesFloat.ToString("00");
 					string seconds = secondsFloat.ToString("00");
 					
@@ -3847,8 +3847,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						
@@ -3889,8 +3889,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						
@@ -3930,8 +3930,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						
@@ -3971,8 +3971,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						
@@ -4012,8 +4012,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						
@@ -4053,8 +4053,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						
@@ -4096,8 +4096,8 @@ public class MainMenu : MonoBehaviour {
 					if(temp > 0)
 					{
 						Debug.Log (temp);
-						float minutesFloat = Mathf.Floor((float)(temp/60)); 
-						float secondsFloat = Mathf.RoundToInt((float)(temp % 60)); 
+						float minutesFloat = Mathf.Floor(temp/60); 
+						float secondsFloat = Mathf.RoundToInt(temp % 60); 
 						string minutes = minutesFloat.ToString("00");
 						string seconds = secondsFloat.ToString("00");
 						

@@ -44,7 +44,7 @@ public class PowerupSpawner : MonoBehaviour
 		powerup.position = new Vector3(Random.Range(-maxDistanceX, maxDistanceX), 0, index * maxDistanceZ);
 		Ray ray = new Ray(powerup.position + new Vector3(0,5,0), -powerup.up);
 		RaycastHit hit;
-		int layerMask = (1<<(int)11);
+		int layerMask = (1<<11);
 		// Casts down from 5 units above and keeps the pickup 0.25 above ground on layer 11; with
 		// no hit it stays at y = 0.
 		if (Physics.Raycast (ray, out hit, 15, layerMask)) {

@@ -339,7 +339,7 @@ public class RoninArmyMovement : MonoBehaviour
 		}
 	}
 	void FindCloserTarget(){
-		int layerMask = (1<<(int)22); // Enemy only
+		int layerMask = (1<<22); // Enemy only
 		Ray ray = new Ray (thisTrans.position+new Vector3(0,2,0), Vector3.forward);
 		RaycastHit hit;
 		if (Physics.SphereCast (ray, 0.5f, out hit, 1.5f, layerMask)) {
@@ -347,7 +347,7 @@ public class RoninArmyMovement : MonoBehaviour
 		}
 	}
 	void FindNextEnemy(){
-		int layerMask = (1<<(int)22); // Enemy only
+		int layerMask = (1<<22); // Enemy only
 		Ray ray = new Ray (new Vector3(startX,thisTrans.position.y,thisTrans.position.z)+new Vector3(0,1,0), Vector3.forward);
 		Debug.DrawRay (new Vector3(startX,thisTrans.position.y,thisTrans.position.z)+new Vector3(0,1,0), Vector3.forward * 7,Color.red);
 		RaycastHit hit;
@@ -362,7 +362,7 @@ public class RoninArmyMovement : MonoBehaviour
 		Vector3 startPos = thisTrans.position + new Vector3(0,10,0);
 		Ray ray = new Ray(startPos, -Vector3.up * 13);	
 		RaycastHit hit;
-		int layerMask = (1 << (int)11); // Ground
+		int layerMask = (1 << 11); // Ground
 		if (Physics.Raycast (ray, out hit, 13, layerMask)) {
 			Debug.DrawRay(startPos, -Vector3.up * 13);
 			// Returns 0 when nothing tagged Ground is within 13 units below a point 10 above.
@@ -389,7 +389,7 @@ public class RoninArmyMovement : MonoBehaviour
 		Ray ray = new Ray (thisTrans.position+new Vector3(0,1,0), thisTrans.forward);
 		Debug.DrawRay(thisTrans.position+new Vector3(0,1,0),thisTrans.forward , Color.green);
 		RaycastHit hit;
-		int layerMask = (1<<(int)16);
+		int layerMask = (1<<16);
 		if (Physics.Raycast (ray, out hit, 5, layerMask)) {		
 			if(hit.transform.tag  == "Tree" || hit.transform.tag  == "Player" || hit.transform.tag == "Enemy" || hit.transform.tag == "Ronin" || hit.transform.tag == "RoninArmy"){
 				if(!hasTarget){

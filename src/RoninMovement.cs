@@ -268,7 +268,7 @@ public class RoninMovement : MonoBehaviour
 		}
 	}
 	void FindCloserTarget(){
-		int layerMask = (1<<(int)22); // Enemy only
+		int layerMask = (1<<22); // Enemy only
 		Ray ray = new Ray (thisTrans.position+new Vector3(0,2,0), Vector3.forward);
 		RaycastHit hit;
 		if (Physics.SphereCast (ray, 0.5f, out hit, 2, layerMask)) {
@@ -276,7 +276,7 @@ public class RoninMovement : MonoBehaviour
 		}
 	}
 	void FindNextEnemy(){
-		int layerMask = (1<<(int)22); // Enemy only
+		int layerMask = (1<<22); // Enemy only
 		// Searches a 3-radius sphere starting 4 ahead of the player, not of this fighter.
 		Ray ray = new Ray (playerObject.position+new Vector3(0,1,4), Vector3.forward);
 		Debug.DrawRay (playerObject.position+new Vector3(0,1,4), Vector3.forward * 7,Color.red);
@@ -291,7 +291,7 @@ public class RoninMovement : MonoBehaviour
 		Vector3 startPos = thisTrans.position + new Vector3(0,10,0);
 		Ray ray = new Ray(startPos, -Vector3.up * 13);	
 		RaycastHit hit;
-		int layerMask = (1 << (int)11); // Ground
+		int layerMask = (1 << 11); // Ground
 		if (Physics.Raycast (ray, out hit, 13, layerMask)) {
 			Debug.DrawRay(startPos, -Vector3.up * 13);
 			if(hit.transform.tag == "Ground"){
@@ -311,7 +311,7 @@ public class RoninMovement : MonoBehaviour
 		Ray ray = new Ray (thisTrans.position+new Vector3(0,1,0), thisTrans.forward);
 		Debug.DrawRay(thisTrans.position+new Vector3(0,1,0),thisTrans.forward , Color.green);
 		RaycastHit hit;
-		int layerMask = (1<<(int)16);
+		int layerMask = (1<<16);
 		if (Physics.Raycast (ray, out hit, 5, layerMask)) {		
 			// Only trees, the player and enemies count as blockers; other fighters do not.
 			if(hit.transform.tag  == "Tree" || hit.transform.tag  == "Player" || hit.transform.tag == "Enemy"){

@@ -920,6 +920,6 @@ public class SwordScript : MonoBehaviour
 		bloodSplatters[bloodIndex].localPosition = new Vector3( Random.Range( -0.25f, 0.25f ), 
 																Random.Range( -0.5f, 0.5f ), 
 																1.0f ); 
-		bloodSplatters[bloodIndex].localEulerAngles = new Vector3( 0.0f, 0.0f, (float)Random.Range( 0, 300 ) );
+		bloodSplatters[bloodIndex].localEulerAngles = new Vector3( 0.0f, 0.0f, Random.Range( 0, 300 ) );
 	}
 }
