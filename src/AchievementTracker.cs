@@ -106,7 +106,7 @@ public class AchievementTracker : MonoBehaviour
 		
 		// Descriptions are filled in before they are read below, which assumes achievementData has
 		// an entry at achievementIndex.
-		m_AchievementsMainTracker.SetAchivementDescriptions(achievementIndex);
+		m_AchievementsMainTracker.SetAchievementDescriptions(achievementIndex);
 		
 		if(level1 == 0 && level2 == 0 && level3 == 0)
 		{

@@ -30,7 +30,7 @@ public class AchievementsMainTracker : MonoBehaviour {
 		for(int i = 0; i < 15; i++)
 		{
 			// Each call allocates its own slot, so a fresh array must exist before this loop runs.
-			SetAchivementDescriptions(i);
+			SetAchievementDescriptions(i);
 		}
 
 		
@@ -142,7 +142,7 @@ public class AchievementsMainTracker : MonoBehaviour {
 	/// Fills one slot with fixed text. An index outside 0 to 14 throws on the first line, because
 	/// the array has 15 slots.
 	/// </summary>
-	public void SetAchivementDescriptions(int currentIndex)
+	public void SetAchievementDescriptions(int currentIndex)
 	{
 		// Replaces any earlier data in this slot, so calling this again resets all of its fields.
 		achievementData[currentIndex] = new AchievementData();

@@ -314,8 +314,8 @@ public class EnemyMovement : MonoBehaviour
         // target, so it arrives lined up.
         if(thisTrans.position.z - currentTarget.position.z > 17.5f)
         {
-            Vector3 ajdustPos = thisTrans.position;
-            thisTrans.position = new Vector3(currentTarget.position.x + startX, ajdustPos.y, ajdustPos.z);
+            Vector3 adjustPos = thisTrans.position;
+            thisTrans.position = new Vector3(currentTarget.position.x + startX, adjustPos.y, adjustPos.z);
             steering = true;
         }else 
         {
