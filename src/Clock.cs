@@ -38,8 +38,7 @@ public class Clock : MonoBehaviour {
 
 	void CheckGlobalTime()
 	{
-		string requestGETURL = timeServerURL;
-		WWW getRequest = new WWW (requestGETURL);
+		WWW getRequest = new WWW (timeServerURL);
 		StartCoroutine (WaitForRequest (getRequest));
 		lastCheck = Time.time;
 	}
